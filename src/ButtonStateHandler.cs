@@ -1,0 +1,167 @@
+/*
+ * Drives one cockpit toggle button's look from flight state. Awake records the icon's and label's
+ * starting anchor offsets. UpdateButton, run on enable and on every click, uses those offsets to
+ * shift the icon down for a pressed look, sets the background sprite and dims buttons that can't
+ * be used. The stored offsets are the fixed base, so repeated updates never add up.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Token: 0x02000077 RID: 119
+public class ButtonStateHandler : MonoBehaviour
+{
+	// Token: 0x06000574 RID: 1396 RVA: 0x00019580 File Offset: 0x00017780
+	private void Awake()
+	{
+		// Must run before UpdateButton, which sets alpha on this widget for several button types.
+		this.SelfWidget = base.GetComponent<UIWidget>();
+		// Only the anchors that UpdateButton later moves are stored, so the list indexes must
+		// match per type.
+		switch (this.Type)
+		{
+		case ButtonStateHandler.ButtonType.Engine:
+		case ButtonStateHandler.ButtonType.LandingGear:
+			this.TopAnchorInit.Add(this.IconSprite.topAnchor.absolute);
+			this.BottomAnchorInit.Add(this.IconSprite.bottomAnchor.absolute);
+			return;
+		case ButtonStateHandler.ButtonType.DrivingGear:
+			this.TopAnchorInit.Add(this.IconLabel.topAnchor.absolute);
+			this.BottomAnchorInit.Add(this.IconLabel.bottomAnchor.absolute);
+			return;
+		// DoubleSpeed stores the sprite's offsets first and the label's second, so UpdateButton
+		// reads the sprite at index 0 and the label at index 1.
+		case ButtonStateHandler.ButtonType.DoubleSpeed:
+			this.TopAnchorInit.Add(this.IconSprite.topAnchor.absolute);
+			this.TopAnchorInit.Add(this.IconLabel.topAnchor.absolute);
+			this.BottomAnchorInit.Add(this.IconSprite.bottomAnchor.absolute);
+			this.BottomAnchorInit.Add(this.IconLabel.bottomAnchor.absolute);
+			return;
+		case ButtonStateHandler.ButtonType.Special:
+			this.TopAnchorInit.Add(this.IconLabel.topAnchor.absolute);
+			this.BottomAnchorInit.Add(this.IconLabel.bottomAnchor.absolute);
+			return;
+		default:
+			return;
+		}
+	}
+
+	// Token: 0x06000575 RID: 1397 RVA: 0x00004672 File Offset: 0x00002872
+	private void OnEnable()
+	{
+		this.UpdateButton();
+	}
+
+	// Token: 0x06000576 RID: 1398 RVA: 0x00004672 File Offset: 0x00002872
+	private void OnClick()
+	{
+		this.UpdateButton();
+	}
+
+	// Token: 0x06000577 RID: 1399 RVA: 0x000196D8 File Offset: 0x000178D8
+	public void UpdateButton()
+	{
+		// Stays false for a type with no case, which leaves the unpressed background.
+		bool flag = false;
+        // Looked up for every type but used only by the Special case.
+        FlightHandler flightHandler = FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane];
+        switch (this.Type)
+        {
+		case ButtonStateHandler.ButtonType.Engine:
+			flag = FlightManager.Instance.IsEngineStarted;
+			// Subtracting from the stored base, such as 11 from a base of 20 to get 9, gives the
+			// same result however many times the button updates.
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
+            this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+            this.IconSprite.ResetAndUpdateAnchors();
+			break;
+		case ButtonStateHandler.ButtonType.DrivingGear:
+		{
+			bool isOnGround = FlightManager.Instance.IsOnGround;
+			// When airborne the button always reads pressed with "F"; on the ground it follows the
+			// forward flag.
+			flag = (!isOnGround || FlightManager.Instance.IsDrivingGearForward);
+			// The button is dimmed to 0.4 alpha whenever the plane is not on the ground.
+			this.SelfWidget.alpha = (isOnGround ? 1f : 0.4f);
+			this.IconLabel.text = (flag ? "F" : "R");
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+			this.IconLabel.ResetAndUpdateAnchors();
+			break;
+		}
+		case ButtonStateHandler.ButtonType.LandingGear:
+		{
+			bool hasLandingGear = PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].HasLandingGear;
+			// A plane without landing gear never shows the gear as down, even if the gear flag is
+			// set.
+			flag = (hasLandingGear && FlightManager.Instance.IsLandingGearDown);
+			this.SelfWidget.alpha = (hasLandingGear ? 1f : 0.4f);
+			// A vertical flip of the icon marks the gear as down.
+			this.IconSprite.flip = (flag ? UIBasicSprite.Flip.Vertically : UIBasicSprite.Flip.Nothing);
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
+			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+			this.IconSprite.ResetAndUpdateAnchors();
+			break;
+		}
+		// Both the icon and the label move by 8 instead of 11, each from its own stored base.
+		case ButtonStateHandler.ButtonType.DoubleSpeed:
+			flag = FlightManager.Instance.IsDoubleSpeedActive;
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 8 : 0);
+			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 8 : 0);
+			this.IconLabel.text = (flag ? "X2" : "X1");
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[1] - (flag ? 8 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[1] - (flag ? 8 : 0);
+			this.IconSprite.ResetAndUpdateAnchors();
+			this.IconLabel.ResetAndUpdateAnchors();
+			break;
+		case ButtonStateHandler.ButtonType.Special:
+			// Shows pressed only when the plane has a special and it is enabled.
+			flag = (flightHandler.PlaneHasSpecial() && flightHandler.SpecialEnabled);
+			// Locked specials, or planes with none, are dimmed even though their pressed state may
+			// still show.
+			this.SelfWidget.alpha = ((flightHandler.PlaneHasSpecial() && !flightHandler.SpecialLocked) ? 1f : 0.4f);
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 8 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 8 : 0);
+			this.IconLabel.ResetAndUpdateAnchors();
+			break;
+		}
+		// All types share this pressed and unpressed background pair.
+		this.BackgroundSprite.spriteName = (flag ? "DarkButton2_press" : "DarkButton2");
+	}
+
+	// Token: 0x040004EC RID: 1260
+	public ButtonStateHandler.ButtonType Type;
+
+	// Token: 0x040004ED RID: 1261
+	private UIWidget SelfWidget;
+
+	// Token: 0x040004EE RID: 1262
+	public UISprite BackgroundSprite;
+
+	// Token: 0x040004EF RID: 1263
+	public UISprite IconSprite;
+
+	// Token: 0x040004F0 RID: 1264
+	public UILabel IconLabel;
+
+	// Token: 0x040004F1 RID: 1265
+	private List<int> TopAnchorInit = new List<int>();
+
+	// Token: 0x040004F2 RID: 1266
+	private List<int> BottomAnchorInit = new List<int>();
+
+	// Token: 0x02000078 RID: 120
+	public enum ButtonType
+	{
+		// Token: 0x040004F4 RID: 1268
+		Engine,
+		// Token: 0x040004F5 RID: 1269
+		LandingGear,
+		// Token: 0x040004F6 RID: 1270
+		DrivingGear,
+		// Token: 0x040004F7 RID: 1271
+		DoubleSpeed,
+		// Token: 0x040004F8 RID: 1272
+		Special
+	}
+}

@@ -1,0 +1,23 @@
+/*
+ * While in game, turns this object around its x axis using the direction from the current plane's
+ * rigidbody to this object.
+ */
+using UnityEngine;
+
+// Token: 0x0200007D RID: 125
+public class CharacterRotateTowardPlayer : MonoBehaviour
+{
+	// Token: 0x06000580 RID: 1408 RVA: 0x000199A8 File Offset: 0x00017BA8
+	private void Update()
+	{
+		if (LevelManager.Instance.ActiveLevelState != LevelManager.PlayerLevelStates.Ingame)
+		{
+			return;
+		}
+		Vector3 normalized = (base.transform.position - FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position).normalized;
+		Vector3 eulerAngles = base.transform.eulerAngles;
+		// The x component of the unit direction, a value from -1 to 1, becomes the x Euler angle;
+		// y and z are kept.
+		base.transform.eulerAngles = new Vector3(normalized.x, eulerAngles.y, eulerAngles.z);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class DisplayPlayerStats : MonoBehaviour
+{
+	private UILabel SelfUILabel;
+	
+	// Use this for initialization
+	void Awake ()
+	{
+		SelfUILabel = GetComponent<UILabel>();
+	}
+	
+	void OnEnable()
+	{
+		AnalyticsStore SA = SaveDataManager.Instance.PlayerAnalytics;
+		int Secs = Mathf.FloorToInt((SA.TotalPlayTime/60) % 60);
+		int Mins = Mathf.FloorToInt((SA.TotalPlayTime/60/60) % 24);
+		int Hrs = Mathf.FloorToInt(SA.TotalPlayTime/60/60/24);
+		
+		string LabelStats = string.Empty;
+		
+		LabelStats += "[4BAC4E]Play Time:[-] " + Hrs + "d " + Mins + "h " + Secs + "m\n";
+		LabelStats += "[4BAC4E]Total Plays:[-] " + SA.TotalPlays + "\n";
+		LabelStats += "[4BAC4E]Crashes:[-] " + SA.TotalCrashes;
+		
+		SelfUILabel.text = LabelStats;
+	}
+}

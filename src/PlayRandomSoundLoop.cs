@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class PlayRandomSoundLoop : MonoBehaviour
+{
+    public AudioSource SelfAudioSource;
+    public List<AudioClip> AudioLoops = new List<AudioClip>();
+
+
+    private void Update()
+    {
+
+    }
+}
