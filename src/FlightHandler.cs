@@ -1324,7 +1324,7 @@ public class FlightHandler : MonoBehaviour
 						CollisionObj.SetActive(false);
 						MessagePopupHandler.Instance.SetValues("Bonus Stars", "[c][FF8800]all missions have bonus stars.[-][/c]\nCollect them and you'll earn an extra star at the end of the flight! (Allowing you to earn up to 3 stars!)", "Tap to continue!", true);
 						MessageLogManager.Instance.AddMessage("Bonus star collected!", MessageLogManager.MessageType.Success);
-						MinimapManager.Instance.SetMarkerState(MinimapManager.MarkerType.Collectable, MinimapManager.MarkerStates.Disabled);
+						MinimapManager.Instance.SetMarkerState(MinimapManager.MarkerType.Collectable, MinimapManager.MarkerStates.Disabled, 0);
 						break;
 					}
 					case CollectableHandler.CollectableType.Ring:

@@ -469,7 +469,7 @@ public class FlightManager : MonoBehaviour
 	{
 		IsOnGround = true;
 
-		SoundManager.Instance.PlaySound(IsLandingGearDown ? SoundManager.SoundList.GroundLandGear : SoundManager.SoundList.GroundLandNoGear);
+		SoundManager.Instance.PlaySound(IsLandingGearDown ? SoundManager.SoundList.Touch : SoundManager.SoundList.ScrapeGround);
 
 		if (!IsLandingGearDown)
 		{
@@ -560,7 +560,7 @@ public class FlightManager : MonoBehaviour
 
 			if (Manual)
 			{
-				SoundManager.Instance.PlaySound(State ? SoundManager.SoundList.GroundStartGearDown : SoundManager.SoundList.GroundStartGearUp);
+				SoundManager.Instance.PlaySound(State ? SoundManager.SoundList.GearDown : SoundManager.SoundList.GearUp);
 			}
 		}
 		else

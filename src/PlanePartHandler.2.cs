@@ -166,6 +166,7 @@ public class PlanePartHandler : MonoBehaviour
     private void Start()
     {
         InvokeOnAllParts("InitializePart", new object[] { RootPart });
+        TotalRigidbodyMass = RootPart.GetComponent<Rigidbody>().mass;
         HasInitialized = true;
     }
 

@@ -9,6 +9,8 @@ public class PlayRandomSoundLoop : MonoBehaviour
 
     private void Update()
     {
-
+        if (SelfAudioSource.isPlaying) return;
+        SelfAudioSource.clip = AudioLoops[Random.Range(0, AudioLoops.Count)];
+        SelfAudioSource.Play();
     }
 }

@@ -1,0 +1,74 @@
+// Typed commands that play the player: wait, click/press/release/drag a named object, set a slider,
+// set an input axis or the tilt, press a key, print the screen, quit.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public class Commands
+{
+	TextWriter Output;
+
+	public Commands(TextWriter InOutput)
+	{
+		Output = InOutput;
+	}
+
+	// Runs one command line; false ends the session
+	public bool Run(string Line)
+	{
+		string[] Words = Line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (Words.Length == 0 || Words[0].StartsWith("#")) return true;
+		string Arg = Words.Length > 1 ? Words[1] : "";
+		switch (Words[0])
+		{
+			case "wait": Engine.Step(Mathf.Max(1, Mathf.RoundToInt(Number(Arg) * 60))); break;
+			case "click": Send(Arg, "OnPress", true); Send(Arg, "OnPress", false); Send(Arg, "OnClick", null); break;
+			case "press": Send(Arg, "OnPress", true); break;
+			case "release": Send(Arg, "OnPress", false); break;
+			case "drag": Send(Arg, "OnDrag", new Vector2(Number(Words[2]), Number(Words[3]))); break;
+			case "slider": Find(Arg)?.GetComponent<UIProgressBar>().Set(Number(Words[2]), true); break;
+			case "axis": Input.SetAxis(Arg, Number(Words[2])); break;
+			case "tilt": Input.acceleration = new Vector3(Number(Arg), Number(Words[2]), Number(Words[3])); break;
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg)); Engine.Step(); break;
+			case "print": Print(); break;
+			case "quit": return false;
+			default: Output.WriteLine("Unknown command: " + Words[0]); break;
+		}
+		return !Application.QuitRequested;
+	}
+
+	static float Number(string Text)
+	{
+		return float.Parse(Text, CultureInfo.InvariantCulture);
+	}
+
+	// The named object, visible ones first
+	GameObject Find(string Name)
+	{
+		GameObject Found = GameObject.AllObjects.Where(o => o != null && o.name == Name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		if (Found == null) Output.WriteLine("No object named " + Name);
+		return Found;
+	}
+
+	void Send(string Name, string Message, object Arg)
+	{
+		GameObject Target = Find(Name);
+		if (Target == null) return;
+		if (Arg == null) Target.SendMessage(Message, SendMessageOptions.DontRequireReceiver);
+		else Target.SendMessage(Message, Arg, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// The open screens and the text of every visible label
+	void Print()
+	{
+		if (MenuScreenManager.Instance != null)
+			Output.WriteLine("Screens: " + string.Join(", ", MenuScreenManager.Instance.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
+		foreach (UILabel Label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+		{
+			if (Label.enabled && Label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(Label.text))
+				Output.WriteLine(Label.name + ": " + Label.text);
+		}
+	}
+}

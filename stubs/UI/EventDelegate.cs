@@ -1,0 +1,55 @@
+// Stand-in for the UI library (not the library): callbacks kept in lists and run on events.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	public bool oneShot;
+	readonly Callback mCallback;
+
+	public EventDelegate(Callback call) { mCallback = call; }
+
+	// Does nothing once the callback's object has been destroyed.
+	public bool Execute()
+	{
+		if (mCallback == null || (mCallback.Target is Object o && !o)) return false;
+		mCallback();
+		return true;
+	}
+
+	public override bool Equals(object obj)
+	{
+		EventDelegate d = obj as EventDelegate;
+		return d != null && (ReferenceEquals(d, this) || (mCallback != null && mCallback.Equals(d.mCallback)));
+	}
+
+	public override int GetHashCode() { return mCallback != null ? mCallback.GetHashCode() : 0; }
+
+	// Runs a copy of the list, so callbacks may change it; one-shot delegates leave it after running.
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		foreach (EventDelegate d in list.ToArray())
+		{
+			if (d == null) continue;
+			d.Execute();
+			if (d.oneShot) list.Remove(d);
+		}
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { EventDelegate d = new EventDelegate(callback); Add(list, d); return d; }
+
+	public static void Add(List<EventDelegate> list, EventDelegate del)
+	{
+		if (list != null && del != null && !list.Contains(del)) list.Add(del);
+	}
+
+	public static void Set(List<EventDelegate> list, EventDelegate del)
+	{
+		if (list == null) return;
+		list.Clear();
+		Add(list, del);
+	}
+}
