@@ -56,8 +56,23 @@ public class Commands
 	{
 		GameObject Target = Find(Name);
 		if (Target == null) return;
+		// As the UI camera, a touch reaches no object whose collider is off
+		Collider Box = Target.GetComponent<Collider>();
+		BoxCollider2D Box2D = Target.GetComponent<BoxCollider2D>();
+		if ((Box != null && !Box.enabled) || (Box2D != null && !Box2D.enabled)) return;
 		if (Arg == null) Target.SendMessage(Message, SendMessageOptions.DontRequireReceiver);
 		else Target.SendMessage(Message, Arg, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// Faded-out widgets and panels keep alpha 0
+	static bool Visible(Transform Obj)
+	{
+		for (; Obj != null; Obj = Obj.parent)
+		{
+			UIRect Rect = Obj.GetComponent<UIRect>();
+			if (Rect != null && Rect.alpha <= 0f) return false;
+		}
+		return true;
 	}
 
 	// The open screens and the text of every visible label
@@ -67,7 +82,7 @@ public class Commands
 			Output.WriteLine("Screens: " + string.Join(", ", MenuScreenManager.Instance.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
 		foreach (UILabel Label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 		{
-			if (Label.enabled && Label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(Label.text))
+			if (Label.enabled && Label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(Label.text) && Visible(Label.transform))
 				Output.WriteLine(Label.name + ": " + Label.text);
 		}
 	}

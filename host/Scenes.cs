@@ -27,6 +27,7 @@ public static class Scenes
 		Build.Add<LoadingPlaneWobble>("LoadingPlane", Loading.ProgressPercent.transform.parent);
 		Build.Add<GoogleAnalytics>("GoogleAnalytics").gameObject.AddComponent<DontDestroyOnLoad>();
 		Build.Add<AdMob_Manager>("AdMob_Manager").gameObject.AddComponent<DontDestroyOnLoad>();
+		Build.Add<IAS_Manager>("IAS_Manager").gameObject.AddComponent<DontDestroyOnLoad>();
 	}
 
 	static void BuildMenu()

@@ -1,8 +1,11 @@
 // Stand-in for the engine's colliders (not the engine): each is a world axis-aligned box.
+using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Collider : Component
     {
+        internal static readonly List<Collider> All = new List<Collider>();
+        public Collider() { All.Add(this); }
         public bool enabled = true, isTrigger;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal virtual Bounds Local => new Bounds(Vector3.zero, Vector3.zero);

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     public class YieldInstruction { }
@@ -66,7 +65,7 @@ namespace UnityEngine
             GameObject.AllObjects.Clear(); all.Clear(); routines.Clear(); destroys.Clear(); invokes.Clear(); loads.Clear();
             Errors.Clear();
             Frame = 0; hold = 0; inFixed = false; fixedAcc = 0;
-            Time.time = Time.unscaledTime = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
+            Time.now = Time.unscaledNow = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;
             Input.Reset(); Screen.Reset();
             Application.QuitRequested = false;
         }
@@ -80,8 +79,8 @@ namespace UnityEngine
         {
             Frame++;
             Input.NextFrame();
-            Time.unscaledTime += Time.unscaledDeltaTime;
-            Time.time += Time.deltaTime;
+            Time.unscaledNow += Time.unscaledDeltaTime;
+            Time.now += Time.deltaTime;
             foreach (AsyncOperation op in loads.ToArray())
             {
                 if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, op.progress + 0.3f); continue; }
@@ -213,7 +212,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Error("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!", owner);
+                Error("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!", owner);
                 return null;
             }
             var c = new Coroutine { owner = owner, root = routine, name = name };

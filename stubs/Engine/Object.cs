@@ -19,7 +19,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object x ? this == x : o == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public int GetInstanceID() => base.GetHashCode();
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (!Dead(obj)) Engine.destroys.Add((obj, Time.time + t)); }
@@ -38,14 +37,10 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Instantiate<Object>(original);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Instantiate<Object>(original, position, rotation, parent);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false) => Instantiate<Object>(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null, null, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position, rotation, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, position, rotation, true);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Clone(original, parent, null, null, worldPositionStays);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position, rotation);
 
-        static T Clone<T>(T original, Transform parent, Vector3? pos, Quaternion? rot, bool worldStays) where T : Object
+        static T Clone<T>(T original, Vector3? pos, Quaternion? rot) where T : Object
         {
             if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -57,10 +52,8 @@ namespace UnityEngine
             {
                 go = CloneTree(src, map);
                 go.name = src.name + "(Clone)";
-                Transform t = go.transform;
-                if (parent != null) t.SetParent(parent, false);
-                if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-                else if (worldStays) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
+                go.transform.position = pos ?? src.transform.position;
+                go.transform.rotation = rot ?? src.transform.rotation;
                 foreach (var kv in map.ToArray())
                     if (kv.Key is Component a && !(a is Transform)) CopyFields(a, (Component)kv.Value, map);
             }
@@ -81,17 +74,15 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies every instance field below Component, as the engine's serialiser does; references into the
-        // cloned hierarchy are pointed at the clones, arrays, lists and [Serializable] objects are copied deep.
+        // Copies every instance field below Component (delegates aside); references into the cloned hierarchy are
+        // pointed at the clones; arrays, lists and the project's [Serializable] objects are copied deep, as the engine does.
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (Type t = from.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Copyable(f.FieldType)) f.SetValue(to, Copy(f.GetValue(from), map));
+                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(to, Copy(f.GetValue(from), map));
         }
-        static bool Copyable(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsArray
-            || typeof(IList).IsAssignableFrom(t) || Serial(t) || t == typeof(object);
-        static bool Serial(Type t) => t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+        static bool Serial(Type t) => t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
         static object Copy(object v, Dictionary<object, object> map)
         {
             if (v == null || v is string || v.GetType().IsValueType) return v;
@@ -112,7 +103,7 @@ namespace UnityEngine
                 return r;
             }
             if (!Serial(v.GetType())) return v;
-            object c = Activator.CreateInstance(v.GetType(), true);
+            object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
             map[v] = c;
             CopyFields(v, c, map);
             return c;
@@ -132,18 +123,17 @@ namespace UnityEngine
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = (Transform)Attach(new Transform());
             AllObjects.Add(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
         // Stand-in only: a prefab asset lives outside the scene: it gets no messages and is not found,
         // but Instantiate makes live scene objects of it.
         public bool isPrefab { get => prefab; set { prefab = value; Engine.Sync(SubtreeComponents()); } }
-        internal bool IsPrefab => transform.parent == null ? prefab : prefab || transform.parent.gameObject.IsPrefab;
+        internal bool IsPrefab => prefab || transform.parent != null && transform.parent.gameObject.IsPrefab;
         internal bool Live => !destroyed && activeInHierarchy && !IsPrefab;
 
         public bool activeSelf => active;
@@ -181,7 +171,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T c && c != null) return c;
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T c) return c;
             return default;
         }
 
@@ -190,7 +180,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            if (!Invoke(methodName, value == null ? new object[0] : new[] { value }) && options == SendMessageOptions.RequireReceiver)
+            if (!Invoke(methodName, value == null ? Array.Empty<object>() : new[] { value }) && options == SendMessageOptions.RequireReceiver)
                 Engine.Error("SendMessage " + methodName + " has no receiver!", this);
         }
         // Stand-in only: calls the method of that name (any access) on every MonoBehaviour of this object;
@@ -247,7 +237,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => ReferenceEquals(i.owner, this) && i.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 }

@@ -56,10 +56,16 @@ namespace UnityEngine
 
         static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
+        // Enabled colliders on active scene objects (registry kept by the Collider constructor).
+        static List<Collider> Live()
+        {
+            Collider.All.RemoveAll(c => c.destroyed);
+            return Collider.All.FindAll(c => c.enabled && c.go != null && c.go.Live);
+        }
         static IEnumerable<Collider> Live(int mask, QueryTriggerInteraction q)
         {
-            foreach (var c in Object.FindObjectsOfType<Collider>())
-                if (c.enabled && (mask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && q == QueryTriggerInteraction.Ignore)) yield return c;
+            foreach (var c in Live())
+                if ((mask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && q == QueryTriggerInteraction.Ignore)) yield return c;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
@@ -106,28 +112,33 @@ namespace UnityEngine
         // One physics step; the frame driver calls it after each FixedUpdate.
         public static void Simulate(float step)
         {
-            foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.Step(step);
+            Rigidbody.All.RemoveAll(b => b.destroyed);
+            foreach (var body in Rigidbody.All.ToArray()) if (body.go != null && body.go.Live) body.Step(step);
 
-            var cs = new List<Collider>();
-            foreach (var c in Object.FindObjectsOfType<Collider>()) if (c.enabled) cs.Add(c);
+            var cs = Live();
             int n = cs.Count;
-            var rbs = new Rigidbody[n]; var mn = new Vector3[n]; var mx = new Vector3[n];
-            for (int i = 0; i < n; i++) { rbs[i] = cs[i].attachedRigidbody; Bounds b = cs[i].bounds; mn[i] = b.min; mx[i] = b.max; }
+            var rbs = new Rigidbody[n]; var mn = new Vector3[n]; var mx = new Vector3[n]; var movers = new List<int>();
+            for (int i = 0; i < n; i++)
+            {
+                if ((rbs[i] = cs[i].attachedRigidbody) != null) movers.Add(i);
+                Bounds b = cs[i].bounds; mn[i] = b.min; mx[i] = b.max;
+            }
 
             float e = defaultContactOffset;
             var now = new Dictionary<(Collider, Collider), bool>();
             var hits = new List<(Collider a, Collider b, bool trig, Vector3 point, Vector3 impulse, Vector3 rel)>();
-            for (int i = 0; i < n; i++)
-                for (int j = i + 1; j < n; j++)
+            foreach (int i in movers)
+                for (int j = 0; j < n; j++)
                 {
                     Rigidbody ra = rbs[i], rb = rbs[j];
-                    if (ra == rb) continue; // both static, or parts of one body
+                    if (rb != null && j <= i || ReferenceEquals(ra, rb)) continue; // pair seen from the other body, or parts of one body
                     bool trig = cs[i].isTrigger || cs[j].isTrigger;
                     bool dynA = ra != null && !ra.isKinematic, dynB = rb != null && !rb.isKinematic;
                     if (!trig && !dynA && !dynB) continue;
                     if (mn[i].x > mx[j].x + e || mn[j].x > mx[i].x + e || mn[i].y > mx[j].y + e || mn[j].y > mx[i].y + e || mn[i].z > mx[j].z + e || mn[j].z > mx[i].z + e) continue;
                     Vector3 rel = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
-                    Vector3 impulse = dynA ? -rel * ra.mass : dynB ? rel * rb.mass : Vector3.zero; // taken by the moving body
+                    // Taken by the moving body along the only contact normal the stand-in resolves: up
+                    Vector3 impulse = new Vector3(0, dynA ? -rel.y * ra.mass : dynB ? rel.y * rb.mass : 0, 0);
                     if (!trig && dynA != dynB)
                     {
                         int m = dynA ? i : j, s = dynA ? j : i; Rigidbody body = dynA ? ra : rb;

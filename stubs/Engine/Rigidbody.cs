@@ -1,8 +1,11 @@
 // Stand-in for the engine's Rigidbody (not the engine): moved by velocity and angularVelocity each physics step.
+using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Rigidbody : Component
     {
+        internal static readonly List<Rigidbody> All = new List<Rigidbody>();
+        public Rigidbody() { All.Add(this); }
         public Vector3 velocity, angularVelocity, centerOfMass;
         public float mass = 1, drag, angularDrag = 0.05f;
         public bool useGravity = true, isKinematic;

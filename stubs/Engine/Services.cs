@@ -15,8 +15,9 @@ namespace UnityEngine
     public static class Time
     {
         static float scale = 1;
-        public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
+        internal static double now, unscaledNow;
+        public static float time => (float)now;
+        public static float unscaledTime => (float)unscaledNow;
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount => Engine.Frame;
         public static float unscaledDeltaTime => 1f / 60;
@@ -42,7 +43,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
         // Stand-in only: an axis keeps its value until set again; a pressed key is down during the next frame.
-        public static void SetAxis(string axisName, float value) => axes[axisName] = Mathf.Clamp(value, -1, 1);
+        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void PressKey(KeyCode key) => queued.Add(key);
         internal static void NextFrame() { up = down; down = queued; queued = new HashSet<KeyCode>(); up.ExceptWith(down); }
         internal static void Reset() { queued.Clear(); down.Clear(); up.Clear(); axes.Clear(); acceleration = new Vector3(0, 0, -1); }
@@ -53,11 +54,9 @@ namespace UnityEngine
         public static int width { get; set; }
         public static int height { get; set; }
         public static float dpi { get; set; }
-        public static int sleepTimeout { get; set; }
         static Screen() => Reset();
-        internal static void Reset() { width = 1280; height = 720; dpi = 320; sleepTimeout = SleepTimeout.SystemSetting; }
+        internal static void Reset() { width = 1280; height = 720; dpi = 320; }
     }
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
@@ -66,7 +65,7 @@ namespace UnityEngine
         static string dataPath = Path.Combine(Path.GetTempPath(), "flightgame-data");
         public static bool QuitRequested;
         public static string bundleIdentifier { get; set; } = "com.example.flight";
-        public static string persistentDataPath { get => dataPath; set { dataPath = value; PlayerPrefs.Reload(); } }
+        public static string persistentDataPath { get => dataPath; set => dataPath = value; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
@@ -118,8 +117,6 @@ namespace UnityEngine
         public static void Log(object message, Object context = null) => Write(message, context);
         public static void LogWarning(object message, Object context = null) => Write(message, context);
         public static void LogError(object message, Object context = null) => Write(message, context);
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args), null);
-        public static void LogException(Exception exception, Object context = null) => Write(exception, context);
         // Nothing is drawn: there is no scene view.
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0, bool depthTest = true) { }
         static void Write(object message, Object context)
