@@ -104,14 +104,14 @@ public static class WorldScene
 			Fires.FireList.Add(At(Particles("Fire" + i, M).gameObject, new Vector3(-4000f * i, 0f, 4000f + 3000f * i)));
 
 		// The level: waypoints to fly through, timed
-		LevelDataHandler LevelData = global::Build.Add<LevelDataHandler>("LevelData", M);
-		LevelData.IsLevelTimed = true;
+		LevelDataHandler LevelHandler = global::Build.Add<LevelDataHandler>("LevelData", M);
+		LevelHandler.IsLevelTimed = true;
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject Waypoint = Box("Waypoint" + i, LevelData.transform, new Vector3(i == 1 ? 2000f : 0f, 200f + 100f * i, 4000f + 4000f * i), new Vector3(150f, 150f, 30f), "Waypoint", true);
+			GameObject Waypoint = Box("Waypoint" + i, LevelHandler.transform, new Vector3(i == 1 ? 2000f : 0f, 200f + 100f * i, 4000f + 4000f * i), new Vector3(150f, 150f, 30f), "Waypoint", true);
 			WaypointHandler Handler = Waypoint.AddComponent<WaypointHandler>();
 			Handler.Renderers.Add(Waypoint.GetComponent<Renderer>());
-			LevelData.Waypoints.Add(Handler);
+			LevelHandler.Waypoints.Add(Handler);
 		}
 
 		// A bonus star by the first waypoint, and the ring template (a prefab: Instantiate makes live rings of it)
@@ -122,7 +122,7 @@ public static class WorldScene
 		// Level manager: one level, 100 ring positions (the first at the runway's end, the rest spread above the map)
 		LevelManager Level = global::Build.Add<LevelManager>("LevelManager");
 		Level.Levels.Add(new LevelData { LevelName = "Free Flight", SpawnAirports = new List<LevelData.Airport> { Spawn }, DestinationAirport = new List<LevelData.Airport> { Destination } });
-		Level.CurLevelDataHandler = LevelData;
+		Level.CurLevelDataHandler = LevelHandler;
 		Level.CollectableEnabled = true;
 		Level.CollectableRing = Ring;
 		Level.RingCollisionLayers = LayerMask.GetMask("Ground");
