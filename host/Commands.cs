@@ -44,10 +44,12 @@ public class Commands
 		return float.Parse(Text, CultureInfo.InvariantCulture);
 	}
 
-	// The named object, visible ones first
+	// The named object, visible ones first; "Name#2" is the second of that name
 	GameObject Find(string Name)
 	{
-		GameObject Found = GameObject.AllObjects.Where(o => o != null && o.name == Name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		string[] Parts = Name.Split('#');
+		int Skip = Parts.Length > 1 ? int.Parse(Parts[1]) - 1 : 0;
+		GameObject Found = GameObject.AllObjects.Where(o => o != null && o.name == Parts[0]).OrderBy(o => o.activeInHierarchy ? 0 : 1).Skip(Skip).FirstOrDefault();
 		if (Found == null) Output.WriteLine("No object named " + Name);
 		return Found;
 	}

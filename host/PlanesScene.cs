@@ -38,11 +38,10 @@ public static class PlanesScene
 		Transform Root = P.BodyMiddle.Part;
 		foreach (string Side in new[] { "Left", "Right", "Front" })
 		{
-			Vector3 At = Side == "Front" ? new Vector3(0f, -1f, 2.8f) : new Vector3(Side == "Left" ? -1.2f : 1.2f, -1f, 0f);
-			LandingGearHandler Gear = Box("CargoPlaneLandingGear" + Side, Root, At, Vector3.zero).gameObject.AddComponent<LandingGearHandler>();
-			Gear.FoldedOffset = new Vector3(0f, 0.3f, 0f);
-			Set(P, "LandingGear" + Side, Gear.transform);
-			Wheel("CargoPlaneWheel" + Side, Gear.transform, new Vector3(0f, -0.7f, 0f), new Vector3(0.4f, 0.6f, 0.6f));
+			Vector3 At = Side == "Front" ? new Vector3(0f, -1.7f, 2.8f) : new Vector3(Side == "Left" ? -1.2f : 1.2f, -1.7f, 0f);
+			Transform Gear = Wheel("CargoPlaneLandingGear" + Side, Root, At, new Vector3(0.4f, 0.6f, 0.6f));
+			Gear.gameObject.AddComponent<LandingGearHandler>().FoldedOffset = new Vector3(0f, 1f, 0f);
+			Set(P, "LandingGear" + Side, Gear);
 		}
 		AddEngine(P, "CargoPlaneEngine", Root, new Vector3(0f, 0f, 4.2f), 0);
 		PlayRandomSoundLoop Loop = global::Build.Add<PlayRandomSoundLoop>("CargoPlaneCabinSound", Root);

@@ -151,8 +151,11 @@ public class MenuScreenManager : MonoBehaviour
 			{
 				GameManager.Instance.TogglePause(true);
 				OpenScreen(ScreenNames.PauseScreen);
+				return;
 			}
-			return;
+			// A screen opened from the pause screen returns to it
+			if (ScreenHistory[ScreenHistory.Count - 1] == ScreenNames.PauseScreen)
+				return;
 		}
 
 		if (ScreenHistory.Count <= 1)

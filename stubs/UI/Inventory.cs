@@ -48,6 +48,7 @@ public class InvDatabase : MonoBehaviour
 
 	public static InvBaseItem FindByID(int id32)
 	{
+		list.RemoveAll(db => db == null);
 		foreach (InvDatabase db in list)
 			if (db.databaseID == (id32 >> 16))
 				foreach (InvBaseItem item in db.items)
