@@ -24,7 +24,7 @@ public class Commands
 		switch (Words[0])
 		{
 			case "wait": Engine.Step(Mathf.Max(1, Mathf.RoundToInt(Number(Arg) * 60))); break;
-			case "click": Send(Arg, "OnPress", true); Send(Arg, "OnPress", false); Send(Arg, "OnClick", null); break;
+			case "click": Click(Find(Arg)); break;
 			case "press": Send(Arg, "OnPress", true); break;
 			case "release": Send(Arg, "OnPress", false); break;
 			case "drag": Send(Arg, "OnDrag", new Vector2(Number(Words[2]), Number(Words[3]))); break;
@@ -44,13 +44,17 @@ public class Commands
 		return float.Parse(Text, CultureInfo.InvariantCulture);
 	}
 
-	// The named object, visible ones first; "Name#2" is the second of that name
+	// The named active object a touch can reach; "Name#2" is the second of that name
 	GameObject Find(string Name)
 	{
 		string[] Parts = Name.Split('#');
 		int Skip = Parts.Length > 1 ? int.Parse(Parts[1]) - 1 : 0;
-		GameObject Found = GameObject.AllObjects.Where(o => o != null && o.name == Parts[0]).OrderBy(o => o.activeInHierarchy ? 0 : 1).Skip(Skip).FirstOrDefault();
-		if (Found == null) Output.WriteLine("No object named " + Name);
+		GameObject Found = GameObject.AllObjects.Where(o => o != null && o.name == Parts[0] && o.activeInHierarchy).Skip(Skip).FirstOrDefault();
+		// As the UI camera, a touch reaches no object whose collider is off
+		Collider Box = Found?.GetComponent<Collider>();
+		BoxCollider2D Box2D = Found?.GetComponent<BoxCollider2D>();
+		if ((Box != null && !Box.enabled) || (Box2D != null && !Box2D.enabled)) Found = null;
+		if (Found == null) Output.WriteLine("Nothing to touch named " + Name);
 		return Found;
 	}
 
@@ -58,12 +62,17 @@ public class Commands
 	{
 		GameObject Target = Find(Name);
 		if (Target == null) return;
-		// As the UI camera, a touch reaches no object whose collider is off
-		Collider Box = Target.GetComponent<Collider>();
-		BoxCollider2D Box2D = Target.GetComponent<BoxCollider2D>();
-		if ((Box != null && !Box.enabled) || (Box2D != null && !Box2D.enabled)) return;
 		if (Arg == null) Target.SendMessage(Message, SendMessageOptions.DontRequireReceiver);
 		else Target.SendMessage(Message, Arg, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A tap as the UI library delivers it: press, release, click
+	static void Click(GameObject Target)
+	{
+		if (Target == null) return;
+		Target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Faded-out widgets and panels keep alpha 0
