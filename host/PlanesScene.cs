@@ -118,7 +118,6 @@ public static class PlanesScene
 		FH.EngineSource = Sound(N + "EngineSound", Root);
 		FH.EngineMalfunctionFire = global::Build.Add<ParticleSystem>(N + "EngineFire", P.BodyFront.Part);
 		FH.Special_SmokeTrail = global::Build.Add<ParticleSystem>(N + "SmokeTrail", P.BodyRear.Part);
-		FH.SpecialIsToggle = true;
 		// Extra camera angles: front, wing, sky
 		FH.ExtraCameraAngles.Add(Box(N + "CameraFront", Root, new Vector3(0f, 0.9f, 2.5f), Vector3.zero));
 		FH.ExtraCameraAngles.Add(Box(N + "CameraWing", Root, new Vector3(-2f, 1.5f, -1.5f), Vector3.zero));
@@ -140,12 +139,11 @@ public static class PlanesScene
 	}
 
 	// A flap (control surface) turning on its hinge
-	static Transform Flap(PartStorage P, string Field, string N, Transform Parent, Vector3 Pos, PlanePartHandler.Axis Hinge)
+	static void Flap(PartStorage P, string Field, string N, Transform Parent, Vector3 Pos, PlanePartHandler.Axis Hinge)
 	{
 		Transform Obj = Box(N + Field, Parent, Pos, Vector3.zero);
 		Obj.gameObject.AddComponent<FlapController>();
 		Set(P, Field, Obj).RotationAxis = Hinge;
-		return Obj;
 	}
 
 	// A wheel or float: the plane stands on it and knows by it that it is on the ground
@@ -203,21 +201,14 @@ public static class PlanesScene
 	// References into the other parts, set once every part is built
 	public static void Link()
 	{
-		Planes.PlaneSelectIconContainer = Named("PlaneSelectIconContainer");
-		Planes.PlaneSelectIconTemplate = Named("PlaneSelectIconTemplate");
-		Planes.PlaneSelectRightInfo = Named("PlaneSelectRightInfo")?.GetComponent<RightPlaneInfoHandler>();
-		Planes.AutoScroller = Named("PlaneSelectScrollBar")?.GetComponent<AutoScrollUntilTouched>();
-		Planes.PlaneSelectCenterOnChild = Planes.PlaneSelectIconContainer?.GetComponent<UICenterOnChild>();
-		Planes.PlaneSelectUITable = Planes.PlaneSelectIconContainer?.GetComponent<UITable>();
-		Planes.PlaneReflectionCamera = Named("PlaneReflectionCamera")?.GetComponent<Camera>();
-		Flight.SpecialButtonHandler = Named("ToggleSpecial")?.GetComponent<MenuButtonHandler>();
-	}
-
-	// An object of another part, or an error naming what is missing
-	static GameObject Named(string Name)
-	{
-		if (global::Build.Named.TryGetValue(Name, out GameObject Obj)) return Obj;
-		Debug.LogError("PlanesScene: no object named " + Name);
-		return null;
+		GameObject Icons = global::Build.Find("PlaneSelectIconContainer");
+		Planes.PlaneSelectIconContainer = Icons;
+		Planes.PlaneSelectIconTemplate = global::Build.Find("PlaneSelectIconTemplate");
+		Planes.PlaneSelectRightInfo = global::Build.Get<RightPlaneInfoHandler>("PlaneSelectRightInfo");
+		Planes.AutoScroller = global::Build.Get<AutoScrollUntilTouched>("PlaneSelectScrollBar");
+		Planes.PlaneSelectCenterOnChild = Icons.GetComponent<UICenterOnChild>();
+		Planes.PlaneSelectUITable = Icons.GetComponent<UITable>();
+		Planes.PlaneReflectionCamera = global::Build.Get<Camera>("PlaneReflectionCamera");
+		Flight.SpecialButtonHandler = global::Build.Get<MenuButtonHandler>("ToggleSpecial");
 	}
 }
