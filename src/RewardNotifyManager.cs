@@ -57,7 +57,7 @@ public class RewardNotifyManager : MonoBehaviour
         if (RewardNotificationQueue.Count > 0)
         {
             SetValues(RewardNotificationQueue[0].QueuedRewardType, RewardNotificationQueue[0].QueuedDescription, RewardNotificationQueue[0].QueuedPlaneSpriteName, RewardNotificationQueue[0].QueuedPlaneDiscount);
-            RewardNotificationQueue.Clear();
+            RewardNotificationQueue.RemoveAt(0);
         }
     }
 

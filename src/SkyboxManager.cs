@@ -213,7 +213,7 @@ public class SkyboxManager : MonoBehaviour {
 
 	public void SetWeather(bool WeatherOveride = false)
 	{
-		CurrentWeatherState = LevelManager.WeatherStates.Sunny;
+		if (!WeatherOveride) CurrentWeatherState = LevelManager.WeatherStates.Sunny;
 
 		switch (CurrentWeatherState)
 		{

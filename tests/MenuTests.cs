@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -45,12 +44,12 @@ public class MenuTests
 	}
 
 	// Serves one request on the HD map address: the first Pause bytes, then the rest once Gate is set
-	static Task Serve(int Status, int Length, int Pause, ManualResetEventSlim Gate)
+	static Thread Serve(int Status, int Length, int Pause, ManualResetEventSlim Gate)
 	{
 		HttpListener L = new HttpListener();
 		L.Prefixes.Add("http://127.0.0.1:" + new Uri(Scenes.HDMapAddress).Port + "/");
 		L.Start();
-		return Task.Run(() =>
+		Thread T = new Thread(() =>
 		{
 			HttpListenerResponse R = L.GetContext().Response;
 			R.StatusCode = Status;
@@ -63,6 +62,8 @@ public class MenuTests
 			R.Close();
 			L.Close();
 		});
+		T.Start();
+		return T;
 	}
 
 	[Fact]
@@ -163,22 +164,24 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job05_SecondRewardWaitsUntilFirstIsClosed()
+	public void Job05_RewardsWaitInQueueUntilTheOneBeforeIsClosed()
 	{
 		using (var P = new Play())
 		{
 			RewardNotifyManager R = RewardNotifyManager.Instance;
 			R.SetValues(RewardNotifyManager.RewardType.Coins, "500 coins");
 			R.SetValues(RewardNotifyManager.RewardType.Discount, "Sea plane discount", "seaplane_icon", "-20%");
-			string S = P.Screen();
-			Assert.Contains("RewardDescription: 500 coins", S);
+			R.SetValues(RewardNotifyManager.RewardType.Coins, "900 coins");
+			Assert.Contains("RewardDescription: 500 coins", P.Screen());
 			Assert.True(R.GoldIcon.activeSelf);
 			P.Run("click CloseRewardsNotify");
-			S = P.Screen();
+			string S = P.Screen();
 			Assert.Contains("RewardDescription: Sea plane discount", S);
 			Assert.Contains("RewardPlaneDiscount: -20%", S);
 			Assert.False(R.GoldIcon.activeSelf);
 			Assert.Equal("seaplane_icon", R.PlaneIconSprite.spriteName);
+			P.Run("click CloseRewardsNotify");
+			Assert.Contains("RewardDescription: 900 coins", P.Screen());
 			P.Run("click CloseRewardsNotify");
 			Assert.DoesNotContain("RewardDescription", P.Screen());
 		}
@@ -236,7 +239,7 @@ public class MenuTests
 		using (var P = new Play())
 		using (var Gate = new ManualResetEventSlim())
 		{
-			Task Server = Serve(200, 1000, 460, Gate);
+			Thread Server = Serve(200, 1000, 460, Gate);
 			P.Run("click OptionsButton\nwait 1\nclick HDMapButton");
 			Assert.Contains("QuestionTitle: Download High Quality Map?", P.Screen());
 			P.Run("click QuestionPopupYes");
@@ -246,7 +249,7 @@ public class MenuTests
 			Assert.Contains("MessageTitle: Already downloading!", P.Screen());
 			Gate.Set();
 			Until(P, () => !MapChunkManager.Instance.IsHDMapDownloading);
-			Server.Wait(5000);
+			Server.Join(5000);
 			Assert.Equal(50000f, FarClip());
 			Assert.Contains("HDMapButtonLabel: Remove HD map", P.Screen());
 			Assert.True(Directory.Exists(Path.Combine(P.SaveFolder, "Cache")));
@@ -389,10 +392,10 @@ public class MenuTests
 		using (var P = new Play())
 		using (var Gate = new ManualResetEventSlim(true))
 		{
-			Task Server = Serve(404, 0, 0, Gate);
+			Thread Server = Serve(404, 0, 0, Gate);
 			P.Run("click OptionsButton\nwait 1\nclick HDMapButton\nclick QuestionPopupYes");
 			Until(P, () => !MapChunkManager.Instance.IsHDMapDownloading);
-			Server.Wait(5000);
+			Server.Join(5000);
 			string S = P.Screen();
 			Assert.Contains("MessageTitle: Download failed!", S);
 			Assert.Contains("HDMapButtonLabel: Download HD map", S);
