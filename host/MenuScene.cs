@@ -141,8 +141,8 @@ public static class MenuScene
 		Btn(A.RetryLevel, P[7], "Retry");
 		Btn(A.QuitLevelToMenu, P[7], "Menu", "FailQuitLevelToMenu");
 
-		// Complete screen (no screen name of its own: shown by whoever completes a flight)
-		T = B.Go("CompleteScreen", Root, false).transform;
+		// Complete screen (no screen name of its own: shown in game by whoever completes a flight)
+		T = B.Go("CompleteScreen", P[5], false).transform;
 		FlightReview Review = T.gameObject.AddComponent<FlightReview>();
 		Review.FlightReviewTitle = B.Label("FlightReviewTitle", T);
 		Review.PilotRatingTitle = B.Label("PilotRatingTitle", T, "Pilot rating");

@@ -56,7 +56,8 @@ public class QuestionPopupManager : MonoBehaviour
             case QuestionTypes.ReplayTutorialPT2:
                 int PlaneToReplayTutorialWith = PlaneManager.Instance.CurrentPlane;
                 LevelManager.Instance.QuitLevel();
-                PlaneManager.Instance.SelectPlane(PlaneToReplayTutorialWith, false);
+                SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial = false;
+                LevelManager.Instance.PrepareMission(PlaneToReplayTutorialWith);
                 break;
 
 

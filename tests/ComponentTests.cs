@@ -115,6 +115,7 @@ public class ComponentTests
 	{
 		using (var P = new Play())
 		{
+			Build.Find("Ingame").SetActive(true);
 			Build.Find("CompleteScreen").SetActive(true);
 			BetterList<string> Feedback = new BetterList<string>();
 			Feedback.Add("Smooth take off");
