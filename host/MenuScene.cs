@@ -27,7 +27,8 @@ public static class MenuScene
 		Transform[] P = new Transform[9];
 		foreach (MenuScreenManager.ScreenNames N in Enum.GetValues(typeof(MenuScreenManager.ScreenNames)))
 		{
-			GameObject S = B.Go(N.ToString(), Root, false);
+			// The fail screen's labels wake with the scene (their Instances are used before it first opens)
+			GameObject S = B.Go(N.ToString(), Root, N == MenuScreenManager.ScreenNames.Fail);
 			P[(int)N] = B.Add<UIWidget>(N + "Panel", S.transform).transform;
 			S.AddComponent<ScreenTweenHandler>().TweenObjects.Add(B.SlideTween(P[(int)N].gameObject));
 			Screens.Screens.Add(S);

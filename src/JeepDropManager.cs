@@ -17,7 +17,6 @@ public class JeepDropManager : MonoBehaviour
 	public bool IsJeepDropping { get; private set; }
 
 	private Rigidbody FallingJeep;
-	private bool HasFallen;
 	private List<GameObject> DroppedJeeps = new List<GameObject>();
 
 	void Awake()
@@ -49,20 +48,12 @@ public class JeepDropManager : MonoBehaviour
 		FallingJeep.velocity = Plane.velocity;
 		TotalCargo -= 1;
 		IsJeepDropping = true;
-		HasFallen = false;
 	}
 
 	void Update()
 	{
-		if (!IsJeepDropping)
-			return;
-
-		// Landed once it has been falling and stops sinking
-		if (FallingJeep.velocity.y < -2f)
-		{
-			HasFallen = true;
-		}
-		else if (HasFallen && FallingJeep.velocity.y > -1f)
+		// Landed once it stops sinking on the ground
+		if (IsJeepDropping && FallingJeep.velocity.y > -1f && Physics.Raycast(FallingJeep.transform.position, Vector3.down, 1f, FlightManager.Instance.GroundLayerMask))
 		{
 			IsJeepDropping = false;
 		}
