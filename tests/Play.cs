@@ -25,6 +25,8 @@ public class Play : IDisposable
 	{
 		Directory.CreateDirectory(SaveFolder);
 		Engine.Reset();
+		// The same random rings, weather and times of day on every run
+		UnityEngine.Random.InitState(1);
 		Application.persistentDataPath = SaveFolder;
 		PlayerPrefs.Reload();
 		Debug.Logged += OnLogged;
