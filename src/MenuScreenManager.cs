@@ -117,7 +117,7 @@ public class MenuScreenManager : MonoBehaviour
 		for (int i = 0; i < Screens.Count; i++)
 		{
 			if ((ScreenNames)i != Kept)
-				HideScreen(Screens[i]);
+				CloseScreen((ScreenNames)i);
 		}
 	}
 
@@ -139,15 +139,16 @@ public class MenuScreenManager : MonoBehaviour
 		Screen.SetActive(false);
 	}
 
-	// Back: pauses in game, asks to quit on the first screen, else returns to the screen before
+	// Back: pauses in game, asks to quit on the Intro screen, else returns to the screen before; the Fail screen stays up
 	public void PreviousScreen()
 	{
-		if (Screens[(int)ScreenNames.Backscreen].activeSelf || LevelManager.Instance.ActiveLevelState == LevelManager.PlayerLevelStates.Loading)
+		LevelManager.PlayerLevelStates State = LevelManager.Instance.ActiveLevelState;
+		if (Screens[(int)ScreenNames.Backscreen].activeSelf || State == LevelManager.PlayerLevelStates.Loading || State == LevelManager.PlayerLevelStates.Fail)
 			return;
 
-		if (LevelManager.Instance.ActiveLevelState == LevelManager.PlayerLevelStates.Ingame)
+		if (State == LevelManager.PlayerLevelStates.Ingame)
 		{
-			if (!Screens[(int)ScreenNames.PauseScreen].activeSelf)
+			if (!ScreenHistory.Contains(ScreenNames.PauseScreen))
 			{
 				GameManager.Instance.TogglePause(true);
 				OpenScreen(ScreenNames.PauseScreen);
@@ -158,7 +159,7 @@ public class MenuScreenManager : MonoBehaviour
 				return;
 		}
 
-		if (ScreenHistory.Count <= 1)
+		if (ScreenHistory.Count == 0 || ScreenHistory[ScreenHistory.Count - 1] == ScreenNames.Intro)
 		{
 			StoredPauseState = GameManager.Instance.IsPaused;
 			GameManager.Instance.TogglePause(true);
@@ -168,7 +169,8 @@ public class MenuScreenManager : MonoBehaviour
 		}
 
 		CloseScreen(ScreenHistory[ScreenHistory.Count - 1]);
-		ScreenNames Previous = ScreenHistory[ScreenHistory.Count - 1];
+		// A screen that replaced the Intro (plane selection) returns to it
+		ScreenNames Previous = ScreenHistory.Count > 0 ? ScreenHistory[ScreenHistory.Count - 1] : ScreenNames.Intro;
 		if (!Screens[(int)Previous].activeSelf)
 			OpenScreen(Previous);
 	}

@@ -186,6 +186,8 @@ public class FlightTests
 			Assert.Contains("RespawnButtonLabel: Respawn", Fail);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(P.Logged("Level Failed"));
+			// Back leaves the Fail screen up
+			Assert.Contains("Screens: Ingame, Fail", P.Run("key Escape\nwait 1\nprint"));
 			string Again = P.Run("click RetryLevel\nwait 2.5\nprint");
 			Assert.Contains("Screens: Ingame\n", Again);
 			Assert.True(FM.IsControllable && !FM.IsCrashed);
