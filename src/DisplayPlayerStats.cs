@@ -10,7 +10,7 @@ public class DisplayPlayerStats : MonoBehaviour
 		SelfUILabel = GetComponent<UILabel>();
 	}
 	
-	void OnEnable()
+	public void OnEnable()
 	{
 		AnalyticsStore SA = SaveDataManager.Instance.PlayerAnalytics;
 		int Secs = Mathf.FloorToInt((SA.TotalPlayTime/60) % 60);

@@ -63,5 +63,7 @@ public class SaveDataManager : MonoBehaviour
 
 		GameManager.Instance.ApplySavedSettings();
 		GameManager.Instance.SetTopBarState(true);
+		foreach (DisplayPlayerStats Stats in FindObjectsOfType<DisplayPlayerStats>())
+			Stats.OnEnable();
 	}
 }
