@@ -1,4 +1,3 @@
-using System.Text.Json;
 using UnityEngine;
 
 public class SaveDataManager : MonoBehaviour
@@ -12,8 +11,6 @@ public class SaveDataManager : MonoBehaviour
 
 	// Set when a store could not be read; GameManager then shows the invalid save screen
 	public bool IsSaveDataInvalid { get; private set; }
-
-	static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
 	void Awake()
 	{
@@ -32,11 +29,11 @@ public class SaveDataManager : MonoBehaviour
 
 		try
 		{
-			T Store = JsonSerializer.Deserialize<T>(Data, JsonOptions);
+			T Store = JsonUtility.FromJson<T>(Data);
 			if (Store != null)
 				return Store;
 		}
-		catch (JsonException) { }
+		catch (System.ArgumentException) { }
 
 		Debug.LogWarning("Save data unreadable: " + Type);
 		IsSaveDataInvalid = true;
@@ -46,7 +43,7 @@ public class SaveDataManager : MonoBehaviour
 	public void SaveSingle(SaveDataTypes Type)
 	{
 		object Store = Type == SaveDataTypes.SavedData_Settings ? PlayerSettings : PlayerAnalytics;
-		PlayerPrefs.SetString(Type.ToString(), JsonSerializer.Serialize(Store, Store.GetType(), JsonOptions));
+		PlayerPrefs.SetString(Type.ToString(), JsonUtility.ToJson(Store));
 		PlayerPrefs.Save();
 	}
 
