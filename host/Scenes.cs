@@ -38,7 +38,6 @@ public static class Scenes
 		PlanesScene.Build();
 		MenuScene.Build();
 		HudScene.Build();
-		WorldScene.Link();
 		PlanesScene.Link();
 		MenuScene.Link();
 		HudScene.Link();

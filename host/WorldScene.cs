@@ -177,9 +177,4 @@ public static class WorldScene
 		Mirror.Probe = global::Build.Add<ReflectionProbe>("ReflectionProbe", Mirror.transform);
 		Mirror.MainCamera = Main;
 	}
-
-	// References into the other parts, set once every part is built
-	public static void Link()
-	{
-	}
 }

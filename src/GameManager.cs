@@ -47,11 +47,6 @@ public class GameManager : MonoBehaviour
 		SoundManager.Instance.PlaySound(SoundManager.SoundList.MenuMusic, 1f, 1f, true);
 	}
 
-	void Update()
-	{
-		TimeSinceLastInterstitial += Time.unscaledDeltaTime;
-	}
-
 	// Applies the saved settings through the option buttons so they show them
 	public void ApplySavedSettings()
 	{
