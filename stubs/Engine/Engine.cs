@@ -21,8 +21,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
-        internal string name;
         internal object wait;
         internal float until;
         internal int frame, stamp;
@@ -207,7 +205,7 @@ namespace UnityEngine
         }
 
         // Coroutines run at once up to their first yield, then resume in the phase their yield asks for.
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -215,7 +213,7 @@ namespace UnityEngine
                 Error("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!", owner);
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine, name = name };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             routines.Add(c);
             Advance(c);

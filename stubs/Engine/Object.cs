@@ -29,7 +29,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keep = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => GameObject.AllObjects
             .Where(g => !g.destroyed && g.activeInHierarchy && !g.IsPrefab)
@@ -144,7 +143,6 @@ namespace UnityEngine
             active = value;
             Engine.Sync(SubtreeComponents());
         }
-        public bool CompareTag(string t) => tag == t;
 
         internal Component Attach(Component c) { c.go = this; comps.Add(c); Engine.all.Add(c); return c; }
         internal IEnumerable<GameObject> Subtree(bool includeInactive = true)
@@ -165,7 +163,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { foreach (Component c in comps) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
         public T GetComponentInParent<T>()
@@ -202,10 +199,8 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -228,15 +223,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => Engine.Start(this, Engine.Method(GetType(), methodName, 0)?.Invoke(this, null) as IEnumerator, methodName);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.name == methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
+        public Coroutine StartCoroutine(string methodName) => Engine.Start(this, Engine.Method(GetType(), methodName, 0)?.Invoke(this, null) as IEnumerator);
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 }

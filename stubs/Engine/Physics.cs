@@ -38,7 +38,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static void SetLayerName(int layer, string name) => names[layer] = name; // stand-in only (project settings)
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => names[layer] ?? "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;

@@ -44,7 +44,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetTextureOffset(string name, Vector2 value) => props[name + " offset"] = value;
-        public Vector2 GetTextureOffset(string name) => Get<Vector2>(name + " offset");
     }
 
     public class Texture : Object { }

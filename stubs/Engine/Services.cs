@@ -18,8 +18,6 @@ namespace UnityEngine
         internal static double now, unscaledNow;
         public static float time => (float)now;
         public static float unscaledTime => (float)unscaledNow;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount => Engine.Frame;
         public static float unscaledDeltaTime => 1f / 60;
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : unscaledDeltaTime * scale;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -35,18 +33,16 @@ namespace UnityEngine
 
     public static class Input
     {
-        static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
         // Stand-in only: an axis keeps its value until set again; a pressed key is down during the next frame.
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void PressKey(KeyCode key) => queued.Add(key);
-        internal static void NextFrame() { up = down; down = queued; queued = new HashSet<KeyCode>(); up.ExceptWith(down); }
-        internal static void Reset() { queued.Clear(); down.Clear(); up.Clear(); axes.Clear(); acceleration = new Vector3(0, 0, -1); }
+        internal static void NextFrame() { down = queued; queued = new HashSet<KeyCode>(); }
+        internal static void Reset() { queued.Clear(); down.Clear(); axes.Clear(); acceleration = new Vector3(0, 0, -1); }
     }
 
     public static class Screen

@@ -1,5 +1,4 @@
 // Stand-in for the lens-flare plug-in (not the plug-in): flares and the batch that draws them, state only.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class ProFlare : MonoBehaviour
@@ -9,11 +8,8 @@ public class ProFlare : MonoBehaviour
 
 public class ProFlareBatch : MonoBehaviour
 {
-	public List<ProFlare> Flares = new List<ProFlare>();
-
-	// Collects the flares of the active objects again.
+	// The plug-in collects the flares again; nothing is drawn here.
 	public void ForceRefresh(bool refresh)
 	{
-		Flares = new List<ProFlare>(FindObjectsOfType<ProFlare>());
 	}
 }

@@ -102,7 +102,6 @@ public class UICenterOnChild : MonoBehaviour
 {
 	public float springStrength = 8f;
 	public System.Action onFinished;
-	public GameObject centeredObject { get; private set; }
 
 	UIScrollView mScrollView;
 	Vector3 mTarget;
@@ -141,7 +140,6 @@ public class UICenterOnChild : MonoBehaviour
 		if (scrollView.movement == UIScrollView.Movement.Horizontal) offset.y = 0f;
 		else if (scrollView.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
 		mTarget = scrollView.transform.localPosition + offset;
-		centeredObject = target.gameObject;
 		mMoving = true;
 	}
 
