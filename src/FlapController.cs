@@ -38,13 +38,16 @@ public class FlapController : MonoBehaviour
         if (Data == null) return;   // a flap of a plane not being flown
 
         // Tail flaps (elevators) follow pitch; wing flaps (ailerons) and the rear flap (rudder) follow roll, the left ailerons the other way
-        float Input = (Data == Parts.TailWingFlapLeft || Data == Parts.TailWingFlapRight) ? FH.PlayerPitchInput : FH.PlayerRollInput;
-        if (Data == Parts.WingInnerFlapLeft || Data == Parts.WingMiddleFlapLeft || Data == Parts.WingOuterFlapLeft) Input = -Input;
+        float ControlInput = (Data == Parts.TailWingFlapLeft || Data == Parts.TailWingFlapRight) ? FH.PlayerPitchInput : FH.PlayerRollInput;
+        if (Data == Parts.WingInnerFlapLeft || Data == Parts.WingMiddleFlapLeft || Data == Parts.WingOuterFlapLeft) ControlInput = -ControlInput;
 
         // The part's RotationAxis is the hinge
-        Vector3 Hinge = Data.RotationAxis == PlanePartHandler.Axis.X ? Vector3.right : Data.RotationAxis == PlanePartHandler.Axis.Y ? Vector3.up : Data.RotationAxis == PlanePartHandler.Axis.Z ? Vector3.forward : Vector3.zero;
+        Vector3 Hinge = Vector3.zero;
+        if (Data.RotationAxis == PlanePartHandler.Axis.X) Hinge = Vector3.right;
+        else if (Data.RotationAxis == PlanePartHandler.Axis.Y) Hinge = Vector3.up;
+        else if (Data.RotationAxis == PlanePartHandler.Axis.Z) Hinge = Vector3.forward;
 
-        CurAngle = Mathf.Lerp(CurAngle, Input * MaxAngle, 5.0f * Time.deltaTime);
+        CurAngle = Mathf.Lerp(CurAngle, ControlInput * MaxAngle, 5.0f * Time.deltaTime);
         transform.localRotation = OriginalLocalRot * Quaternion.Euler(Hinge * CurAngle);
     }
 }

@@ -60,8 +60,12 @@ public class GameManager : MonoBehaviour
 		O.SetButton(OptionsButtonManager.ButtonAction.ToggleSoundMusic, S.SoundMusicEnabled, true);
 		O.SetButton(OptionsButtonManager.ButtonAction.ToggleSoundEffects, S.SoundEffectsEnabled, true);
 		O.SetButton(OptionsButtonManager.ButtonAction.ToggleBatterySave, S.BatterySaveEnabled, true);
-		O.SetButton(S.QualityLevel == QualityLevels.High ? OptionsButtonManager.ButtonAction.SetQualityHigh :
-			S.QualityLevel == QualityLevels.Mid ? OptionsButtonManager.ButtonAction.SetQualityMedium : OptionsButtonManager.ButtonAction.SetQualityLow, true, true);
+		if (S.QualityLevel == QualityLevels.High)
+			O.SetButton(OptionsButtonManager.ButtonAction.SetQualityHigh, true, true);
+		else if (S.QualityLevel == QualityLevels.Mid)
+			O.SetButton(OptionsButtonManager.ButtonAction.SetQualityMedium, true, true);
+		else
+			O.SetButton(OptionsButtonManager.ButtonAction.SetQualityLow, true, true);
 
 		SetControlMethod(S.ActiveControlMode);
 	}
