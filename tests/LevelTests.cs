@@ -220,11 +220,14 @@ public class LevelTests
 			P.Run("slider MiddleThrottle 1\nwait 1.6");
 			Assert.Contains("Tilt back your device!", P.Screen());
 			Assert.True(Build.Get<UISpriteAnimation>("TutorialMultiFrame").enabled);
+			// Joystick chosen in the options: its stage again, the hand near the end of its move at lift-off
+			P.Run("click PauseButton\nwait 0.4\nclick PauseOptions\nclick OptionSetButtonControls\nclick OptionsBack\nclick ResumeGame\nwait 2.2");
 			// Lifted off, then climbed
 			Body().position += new Vector3(0f, 20f, 0f);
 			P.Run("wait 1.5");
 			Assert.Contains("Reach an altitude of 200FT", P.Screen());
 			Assert.Equal(1f, Build.Get<UIWidget>("TutorialHorizontalArrow").alpha);
+			Assert.Equal(0f, Build.Get<UIWidget>("TutorialHandPointer").alpha);
 			Body().position += new Vector3(0f, 200f, 0f);
 			P.Run("wait 1.5");
 			Assert.Contains("Gold rings!", P.Screen());

@@ -8,8 +8,11 @@ public class EventDelegate
 
 	public bool oneShot;
 	readonly Callback mCallback;
+	// As the library keeps them: the callback's script and method name; a callback on no script has neither.
+	readonly MonoBehaviour mTarget;
+	readonly string mMethodName;
 
-	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate(Callback call) { mCallback = call; mTarget = call?.Target as MonoBehaviour; mMethodName = mTarget is object ? call.Method.Name : null; }
 
 	// Does nothing once the callback's object has been destroyed.
 	public bool Execute()
@@ -19,13 +22,14 @@ public class EventDelegate
 		return true;
 	}
 
+	// Equal as in the library: the same script and method name (so any two lambda delegates are equal).
 	public override bool Equals(object obj)
 	{
 		EventDelegate d = obj as EventDelegate;
-		return d != null && (ReferenceEquals(d, this) || (mCallback != null && mCallback.Equals(d.mCallback)));
+		return d != null && (ReferenceEquals(d, this) || (mTarget == d.mTarget && mMethodName == d.mMethodName));
 	}
 
-	public override int GetHashCode() { return mCallback != null ? mCallback.GetHashCode() : 0; }
+	public override int GetHashCode() { return mMethodName != null ? mMethodName.GetHashCode() : 0; }
 
 	// Runs a copy of the list, so callbacks may change it; one-shot delegates leave it after running.
 	public static void Execute(List<EventDelegate> list)
@@ -41,9 +45,10 @@ public class EventDelegate
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { EventDelegate d = new EventDelegate(callback); Add(list, d); return d; }
 
+	// Skips only the very same callback, not every equal delegate.
 	public static void Add(List<EventDelegate> list, EventDelegate del)
 	{
-		if (list != null && del != null && !list.Contains(del)) list.Add(del);
+		if (list != null && del != null && !list.Exists(d => d == del || (d != null && d.mCallback != null && d.mCallback.Equals(del.mCallback)))) list.Add(del);
 	}
 
 	public static void Set(List<EventDelegate> list, EventDelegate del)
