@@ -192,6 +192,11 @@ public class FlightTests
 			Assert.Contains("Screens: Ingame\n", Again);
 			Assert.True(FM.IsControllable && !FM.IsCrashed);
 			Assert.Equal(-900f, FH.SelfRigidbody.transform.position.z, 0);
+			// Flown level into the mountain's side: the hit breaks the nose off and crashes
+			P.Run("click EngineToggle\nslider MiddleThrottle 1\naxis Vertical -1\nwait 3\naxis Vertical 0\nwait 2");
+			FH.SelfRigidbody.transform.position = new Vector3(0f, 240f, 15960f);
+			Assert.Contains("FailReason: Crashed!", P.Run("wait 1\nprint"));
+			Assert.True(FH.SelfPlanePartHandler.IsPartBroken(Build.Find("CargoPlaneBodyFront")));
 		}
 	}
 

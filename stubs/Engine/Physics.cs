@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics queries, step and layer table (not the engine).
 // Colliders are world axis-aligned boxes (see Collider.bounds); a moving body overlapping a static solid box
-// is pushed out upward; overlaps send OnTrigger*/OnCollision* messages as the engine does.
+// is pushed out along the axis of least overlap; overlaps send OnTrigger*/OnCollision* messages as the engine does.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -136,17 +136,25 @@ namespace UnityEngine
                     if (!trig && !dynA && !dynB) continue;
                     if (mn[i].x > mx[j].x + e || mn[j].x > mx[i].x + e || mn[i].y > mx[j].y + e || mn[j].y > mx[i].y + e || mn[i].z > mx[j].z + e || mn[j].z > mx[i].z + e) continue;
                     Vector3 rel = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
-                    // Taken by the moving body along the only contact normal the stand-in resolves: up
-                    Vector3 impulse = new Vector3(0, dynA ? -rel.y * ra.mass : dynB ? rel.y * rb.mass : 0, 0);
+                    Vector3 impulse = Vector3.zero;
                     if (!trig && dynA != dynB)
                     {
+                        // The moving body is pushed out along the axis of least overlap and loses its speed into the box
                         int m = dynA ? i : j, s = dynA ? j : i; Rigidbody body = dynA ? ra : rb;
-                        float dy = mx[s].y - mn[m].y;
-                        if (dy > 0)
+                        float depth = float.MaxValue; Vector3 normal = Vector3.zero;
+                        for (int a = 0; a < 3; a++)
                         {
-                            body.transform.position += new Vector3(0, dy, 0);
-                            if (body.velocity.y < 0) body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
-                            for (int k = 0; k < n; k++) if (rbs[k] == body) { mn[k].y += dy; mx[k].y += dy; }
+                            Vector3 axis = new Vector3(a == 0 ? 1 : 0, a == 1 ? 1 : 0, a == 2 ? 1 : 0);
+                            float up = At(mx[s], a) - At(mn[m], a), down = At(mx[m], a) - At(mn[s], a);
+                            if (up < depth) { depth = up; normal = axis; }
+                            if (down < depth) { depth = down; normal = -axis; }
+                        }
+                        if (depth > 0)
+                        {
+                            body.transform.position += normal * depth;
+                            float into = -Vector3.Dot(body.velocity, normal);
+                            if (into > 0) { body.velocity += normal * into; impulse = normal * (into * body.mass); }
+                            for (int k = 0; k < n; k++) if (rbs[k] == body) { mn[k] += normal * depth; mx[k] += normal * depth; }
                         }
                     }
                     now[(cs[i], cs[j])] = trig;
