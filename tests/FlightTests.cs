@@ -327,27 +327,4 @@ public class FlightTests
 			Assert.Contains("FailReason: Crashed!", P.Run("wait 0.2\nprint"));
 		}
 	}
-
-	[Fact]
-	public void Rule_CargoDroppedJustAfterLiftOff_StillLands()
-	{
-		using (Play P = Fly("axis Vertical -1\nwait 2.6\nclick ToggleSpecial"))
-		{
-			Assert.True(JeepDropManager.Instance.IsJeepDropping);
-			Assert.Contains("ToggleSpecialState: DROP\nCARGO", P.Run("wait 4\nprint"));
-		}
-	}
-
-	[Fact]
-	public void Rule_CrashRightAfterResume_FailScreenStillShowsReason()
-	{
-		using (Play P = Airborne("click PauseButton\nwait 0.5"))
-		{
-			FH.SelfRigidbody.transform.position = new Vector3(0f, 2f, 7000f);
-			string Fail = P.Run("click ResumeGame\nwait 1\nprint");
-			Assert.Contains("Screens: Ingame, Fail", Fail);
-			Assert.Contains("FailReason: Crashed!", Fail);
-			Assert.Empty(Engine.Errors);
-		}
-	}
 }

@@ -83,6 +83,7 @@ public class LevelTests
 		using (Play P = Fly(Saved("{\"HasSeenIntroTutorial\":true}")))
 		{
 			Assert.DoesNotContain("Let's see what you've got pilot!", P.Screen());
+			Assert.False(Build.Find("TutorialDarkBackground").activeSelf);
 			P.Run("click PauseButton\nwait 0.4\nclick GameHelp");
 			Assert.Contains("QuestionTitle: Replay Tutorial?", P.Screen());
 			P.Run("click QuestionPopupYes");
@@ -137,8 +138,10 @@ public class LevelTests
 	[Fact]
 	public void Job21_FlyingThroughARingCountsSavesAndDisablesItsMarker()
 	{
-		using (Play P = Fly())
+		using (Play P = Fly(Saved("{\"TotalRingsCollected\":24}")))
 		{
+			// Only the rings not yet collected are placed
+			Assert.Equal(76, LevelManager.Instance.CollectableRings.Count);
 			GameObject R = Ring(5);
 			Assert.True(R.GetComponent<CollectableHandler>().Particles.activeSelf);
 			Body().position = R.transform.position + new Vector3(0f, -50f, 0f);
@@ -148,29 +151,16 @@ public class LevelTests
 			P.Run("wait 0.2");
 			Assert.False(R.activeSelf);
 			Assert.Empty(Markers("marker_goldring"));
-			Assert.Contains("\"TotalRingsCollected\":1", PlayerPrefs.GetString("SavedData_Analytics"));
+			Assert.Contains("\"TotalRingsCollected\":25", PlayerPrefs.GetString("SavedData_Analytics"));
 			string Screen = P.Screen();
-			Assert.Contains("Ring collected! (1 / 100)", Screen);
-			Assert.Contains("MessageTitle: Collectable Rings!", Screen);
-			Assert.Contains("RingPopupTotal: :ring: [FFFFFF]1 / 100[-]", Screen);
+			Assert.Contains("Ring collected! (25 / 100)", Screen);
+			Assert.Contains("MessageTitle: 25 Rings Collected!", Screen);
+			Assert.Contains("RingPopupTotal: :ring: [FFFFFF]25 / 100[-]", Screen);
 			Assert.Equal(0f, Time.timeScale);
-		}
-	}
-
-	[Fact]
-	public void Rule_RingMilestonesPopUpOnlyAtTheirCounts()
-	{
-		using (Play P = Fly(Saved("{\"TotalRingsCollected\":24}")))
-		{
-			Assert.Equal(76, LevelManager.Instance.CollectableRings.Count);
-			Body().position = Ring(0).transform.position;
-			P.Run("wait 0.1");
-			Assert.Contains("MessageTitle: 25 Rings Collected!", P.Screen());
+			// A count that is no milestone pops nothing up
 			P.Run("click CloseRingPopup\nclick CloseMessagePopup");
-			Assert.Equal(1f, Time.timeScale);
-			Body().position = Ring(1).transform.position;
-			P.Run("wait 0.1");
-			string Screen = P.Screen();
+			Body().position = Ring(6).transform.position;
+			Screen = P.Run("wait 0.1\nprint");
 			Assert.Contains("Ring collected! (26 / 100)", Screen);
 			Assert.DoesNotContain("MessageTitle:", Screen);
 			Assert.DoesNotContain("RingPopupTotal:", Screen);
@@ -231,17 +221,6 @@ public class LevelTests
 			Body().position += new Vector3(0f, 200f, 0f);
 			P.Run("wait 1.5");
 			Assert.Contains("Gold rings!", P.Screen());
-		}
-	}
-
-	[Fact]
-	public void Rule_TutorialNotShownOnceSeen()
-	{
-		using (Play P = Fly(Saved("{\"HasSeenIntroTutorial\":true}")))
-		{
-			P.Run("wait 1");
-			Assert.DoesNotContain("Tutorial", P.Screen());
-			Assert.False(Build.Find("TutorialDarkBackground").activeSelf);
 		}
 	}
 

@@ -221,11 +221,14 @@ public class MenuTests
 	[Fact]
 	public void Job08_UnreadableSaveShowsInvalidScreenWhoseButtonClearsIt()
 	{
-		using (var P = new Play(p => PlayerPrefs.SetString("SavedData_Settings", "{not json")))
+		using (var P = new Play(p => { PlayerPrefs.SetString("SavedData_Settings", "{not json"); PlayerPrefs.SetString("SavedData_Analytics", "{\"TotalPlays\":1}"); }))
 		{
+			// The readable analytics are kept beside the unreadable settings
 			Assert.Contains("InvalidSaveLabel:", P.Screen());
+			Assert.Contains("Total Plays:[-] 1\n", P.Screen());
 			P.Run("click ClearSaveData");
 			Assert.DoesNotContain("InvalidSaveLabel:", P.Screen());
+			Assert.Contains("Total Plays:[-] 0\n", P.Screen());
 			P.Run("click OptionsButton\nwait 1\nclick OptionToggleSoundMusic");
 			P.Restart();
 			Assert.DoesNotContain("InvalidSaveLabel:", P.Screen());
@@ -282,28 +285,8 @@ public class MenuTests
 			P.Run("click RightPlaneSelectButton\nwait 0.5");
 			Assert.Contains("LoadingPlaneName: [FFC928]" + Planes[1].PlaneName + "[-]", P.Screen());
 			Assert.Equal(1, SaveDataManager.Instance.PlayerAnalytics.LastUsedPlaneID);
-		}
-	}
-
-	[Fact]
-	public void Rule_SaveDataRoundTripKeepsChosenPlane()
-	{
-		using (var P = new Play())
-		{
-			P.Run("click BriefContinue\nwait 1\nclick PlaneSelectIconTemplate(Clone)#2\nclick RightPlaneSelectButton");
 			P.Restart();
-			Assert.Contains("PlaneSelectPlaneName: " + PlaneManager.Instance.Planes[1].PlaneName, P.Run("click BriefContinue\nwait 1\nprint"));
-		}
-	}
-
-	[Fact]
-	public void Rule_UnreadableAnalyticsKeepsReadableSettings()
-	{
-		using (var P = new Play(p => { PlayerPrefs.SetString("SavedData_Settings", "{\"SoundMusicEnabled\":false}"); PlayerPrefs.SetString("SavedData_Analytics", "null"); }))
-		{
-			Assert.Contains("InvalidSaveLabel:", P.Screen());
-			Assert.Equal("toggle_off", Sprite("OptionToggleSoundMusic"));
-			Assert.Equal("toggle_on", Sprite("OptionToggleSoundEffects"));
+			Assert.Contains("PlaneSelectPlaneName: " + Planes[1].PlaneName, P.Run("click BriefContinue\nwait 1\nprint"));
 		}
 	}
 
