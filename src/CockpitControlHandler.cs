@@ -3,7 +3,7 @@ public static class CockpitControlHandler
 {
 	public static class ControlMovedType
 	{
-		public const int Left = 0;
-		public const int Right = 1;
+		public const int Left = 1;
+		public const int Right = 0;
 	}
 }

@@ -15,7 +15,7 @@ public class DigitalCompassHandler : MonoBehaviour {
 			return;
 		
 		// Yaw 0 gives nX -747 and a position of 747. Yaw 180 gives 0, and yaw 360 gives -747.
-		float nX = ((Mathf.InverseLerp(0, 360, FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].transform.eulerAngles.y) * 2f) - 1f) * 747f;
+		float nX = ((Mathf.InverseLerp(0, 360, FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.eulerAngles.y) * 2f) - 1f) * 747f;
 		SelfUILabel.transform.localPosition = new Vector3(-nX, SelfUILabel.cachedTransform.localPosition.y, SelfUILabel.cachedTransform.localPosition.z);
 	}
 }

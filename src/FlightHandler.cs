@@ -705,7 +705,7 @@ public class FlightHandler : MonoBehaviour
 			finalRotateVelocity -= (Quaternion.identity * (SelfRigidbody.transform.forward * 0.18f * (LeftThrottle - RightThrottle) * PlaneSpeedPercent));
 		}
 		
-		finalRotateVelocity = FM.IsValidRoll(transform.localRotation.eulerAngles.z, MovedLeft ? CockpitControlHandler.ControlMovedType.Right : CockpitControlHandler.ControlMovedType.Left) ? finalRotateVelocity + PlaneRollValue : finalRotateVelocity;
+		finalRotateVelocity = FM.IsValidRoll(SelfRigidbody.transform.localRotation.eulerAngles.z, MovedLeft ? CockpitControlHandler.ControlMovedType.Right : CockpitControlHandler.ControlMovedType.Left) ? finalRotateVelocity + PlaneRollValue : finalRotateVelocity;
 		SelfRigidbody.angularVelocity = Vector3.Lerp(SelfRigidbody.angularVelocity, finalRotateVelocity, 20 * Time.deltaTime);
 		
 		if (FM.IsControllable)
@@ -1160,7 +1160,7 @@ public class FlightHandler : MonoBehaviour
 				if (!PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].IsSeaPlane)
 				{
 					FM.OnCrashed(FlightManager.CrashTypes.Water);
-					FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
+					FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
 				}
 				
 				break;
@@ -1411,7 +1411,7 @@ public class FlightHandler : MonoBehaviour
 						}
 						else
 						{
-							FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
+							FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
 						}
 					}
 				}

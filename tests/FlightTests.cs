@@ -91,10 +91,12 @@ public class FlightTests
 		using (Play P = Fly("wait 2"))
 		{
 			float Slow = FH.PlaneSpeed;
-			string Hud = P.Run("wait 1\naxis Vertical -1\nwait 3\naxis Horizontal 1\nwait 1\nprint");
+			string Hud = P.Run("wait 1\naxis Vertical -1\nwait 3\naxis Horizontal 1\nwait 7\nprint");
 			Assert.True(FH.PlaneSpeed > Slow && !FM.IsOnGround && FM.Altitude > 3f);
 			Assert.NotEqual(Quaternion.identity, Build.Find("CargoPlaneTailWingFlapLeft").transform.localRotation);
-			Assert.NotEqual(0f, FH.GetRollDegrees());
+			// Banked, but no further than MaxRoll, and turning: the compass strip left North (747)
+			Assert.InRange(FH.GetRollDegrees(), -FM.GetActivePlaneConfig().MaxRoll, -1f);
+			Assert.True(Build.Find("CompassStrip").transform.localPosition.x < 740f);
 			Assert.DoesNotContain("GROUNDED", Hud);
 			Assert.Matches("SpeedometerLabel: [1-9][0-9]+\n", Hud);
 			Assert.Contains("PitchAngleLabel: -", Hud);
