@@ -168,7 +168,22 @@ public class FlightTests
 			Assert.Contains("StrengthMultiplier: X1.5", P.Run("click RaisePlaneStrengthMultiplier\nprint"));
 			Assert.Contains("StrengthMultiplier: X0.5", P.Run("click LowerPlaneStrengthMultiplier\nclick LowerPlaneStrengthMultiplier\nclick LowerPlaneStrengthMultiplier\nprint"));
 			Transform Gear = Build.Find("CargoPlaneLandingGearFront").transform;
-			P.Run("axis Vertical 1\nwait 4");
+			// Pushed down onto the runway step by step; the last step is nudged to end 5 mm above it, inside the contact offset
+			Collider GearBox = Gear.GetComponent<Collider>();
+			float Fall = 0f, NextFall = 0f;
+			P.Run("axis Vertical 1");
+			for (int Steps = 0; Steps < 3 || GearBox.bounds.min.y - NextFall > 0.3f;)
+			{
+				float Y = GearBox.bounds.min.y;
+				P.Run("wait 0");
+				if (GearBox.bounds.min.y == Y)
+					continue;
+				NextFall = 2f * (Y - GearBox.bounds.min.y) - Fall;
+				Fall = Y - GearBox.bounds.min.y;
+				Steps++;
+			}
+			FH.SelfRigidbody.transform.position += Vector3.up * (0.005f + NextFall - GearBox.bounds.min.y);
+			P.Run("wait 4");
 			Assert.True(FH.SelfPlanePartHandler.IsPartBroken(Gear.gameObject));
 			Assert.Null(Gear.parent);
 			Assert.False(FM.IsCrashed);

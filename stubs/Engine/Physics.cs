@@ -139,7 +139,7 @@ namespace UnityEngine
                     Vector3 impulse = Vector3.zero;
                     if (!trig && dynA != dynB)
                     {
-                        // The moving body is pushed out along the axis of least overlap and loses its speed into the box
+                        // The moving body loses its speed into the box once touching, and is pushed out along the axis of least overlap
                         int m = dynA ? i : j, s = dynA ? j : i; Rigidbody body = dynA ? ra : rb;
                         float depth = float.MaxValue; Vector3 normal = Vector3.zero;
                         for (int a = 0; a < 3; a++)
@@ -149,11 +149,11 @@ namespace UnityEngine
                             if (up < depth) { depth = up; normal = axis; }
                             if (down < depth) { depth = down; normal = -axis; }
                         }
+                        float into = -Vector3.Dot(body.velocity, normal);
+                        if (into > 0) { body.velocity += normal * into; impulse = normal * (into * body.mass); }
                         if (depth > 0)
                         {
                             body.transform.position += normal * depth;
-                            float into = -Vector3.Dot(body.velocity, normal);
-                            if (into > 0) { body.velocity += normal * into; impulse = normal * (into * body.mass); }
                             for (int k = 0; k < n; k++) if (rbs[k] == body) { mn[k] += normal * depth; mx[k] += normal * depth; }
                         }
                     }
