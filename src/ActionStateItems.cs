@@ -22,7 +22,7 @@ public class ActionStateItems
     {
         if(items.Count != inItems.Count) Debug.Log("Invalid inItem count!");
         
-        for(int i = 0; i < items.Count; i++)
+        for(int i = 0; i < items.Count && i < inItems.Count; i++)
         {
             items[i].State = inItems[i];
         }

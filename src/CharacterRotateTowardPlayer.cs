@@ -16,8 +16,7 @@ public class CharacterRotateTowardPlayer : MonoBehaviour
 		}
 		Vector3 normalized = (base.transform.position - FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position).normalized;
 		Vector3 eulerAngles = base.transform.eulerAngles;
-		// The x component of the unit direction, a value from -1 to 1, becomes the x Euler angle;
-		// y and z are kept.
-		base.transform.eulerAngles = new Vector3(normalized.x, eulerAngles.y, eulerAngles.z);
+		// The pitch that faces the plane, in degrees, becomes the x Euler angle; y and z are kept.
+		base.transform.eulerAngles = new Vector3(Mathf.Asin(normalized.y) * Mathf.Rad2Deg, eulerAngles.y, eulerAngles.z);
 	}
 }

@@ -27,7 +27,7 @@ public class DisplayGoogleBannerSelfPos : MonoBehaviour
 
     void OnEnable()
     {
-        WantedAdHeight = ScrHeight < 400 / DP ? 32 : ScrHeight <= 720 / DP ? 50 : 90;
+        WantedAdHeight = ScrHeight < 400 ? 32 : ScrHeight <= 720 ? 50 : 90;
 
         WantedAdHeight = Mathf.RoundToInt(WantedAdHeight / ((float)Screen.height / (float)SelfWidget.root.activeHeight) * SelfWidget.root.pixelSizeAdjustment);
 

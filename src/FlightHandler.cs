@@ -757,7 +757,7 @@ public class FlightHandler : MonoBehaviour
 			}
 			else
 			{
-				EnginePercent = CalculateEnginePercent(FM.IsOnGround ? FM.GetActivePlaneConfig().AccelSpeedUpMidLowGrounded : FM.GetActivePlaneConfig().AccelSpeedUpMidLow, !FM.IsOnGround);
+				EnginePercent = CalculateEnginePercent(FM.IsOnGround ? FM.GetActivePlaneConfig().AccelSlowDownMidLowGrounded : FM.GetActivePlaneConfig().AccelSlowDownMidLow, !FM.IsOnGround);
 			}
 		}
 		else if (EngineTarget < 0.1f)

@@ -124,7 +124,7 @@ public class FlightManager : MonoBehaviour
 
 	public int GetPublicFixedAltitude()
 	{
-		return Mathf.RoundToInt(Altitude * 4);
+		return Mathf.RoundToInt(FixedAltitude * 4);
 	}
 
 	public int GetPublicAltitude()

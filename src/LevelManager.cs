@@ -135,7 +135,10 @@ public class LevelManager : MonoBehaviour
         List<GameObject> IngameObjects = MenuScreenManager.Instance.IngameOnlyObjects;
 		foreach (var CurObj in IngameObjects)
 		{
-			CurObj.SetActive(false);
+			if (CurObj != null)
+			{
+				CurObj.SetActive(false);
+			}
 		}
 		
 		// Remove all collectable rings from level
@@ -204,7 +207,7 @@ public class LevelManager : MonoBehaviour
 		for (int i = 0; i < CollectableRingPositions.Count; i++)
 		{
 			DebugRingsInScene.Add((GameObject)Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
-			DebugRingsInScene[i].transform.parent = RingContainer.transform;
+			DebugRingsInScene[DebugRingsInScene.Count - 1].transform.parent = RingContainer.transform;
 		}
     }
 	
@@ -238,7 +241,7 @@ public class LevelManager : MonoBehaviour
 		// Remove
         if (RingContainer != null)
         {
-            Destroy(RingContainer);
+            DestroyImmediate(RingContainer);
             RingContainer = null;
         }
     }
@@ -287,6 +290,7 @@ public class LevelManager : MonoBehaviour
             CollectableRingPositions.RemoveAt(RandomID);
             Cur += 1;
         }
+        TempList.AddRange(CollectableRingPositions);
 
         CollectableRingPositions = TempList;
     }

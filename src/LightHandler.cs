@@ -47,7 +47,7 @@ public class LightHandler : MonoBehaviour
 		// Toggle Light
 		if (SelfRenderer != null)
 		{
-			SelfRenderer.enabled = !State;
+			SelfRenderer.enabled = State;
 		}
 	}
 }

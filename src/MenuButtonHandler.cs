@@ -397,7 +397,7 @@ public class MenuButtonHandler : MonoBehaviour
                     string subject = "Cargo Airplane Simulator 2017 Feedback";
                     string body = string.Empty;
 
-                    Application.OpenURL("mailto:" + WWW.EscapeURL(email) + "?subject=" + WWW.EscapeURL(subject) + "&body=" + WWW.EscapeURL(body));
+                    Application.OpenURL("mailto:" + WWW.EscapeURL(email) + "?subject=" + WWW.EscapeURL(subject).Replace("+", "%20") + "&body=" + WWW.EscapeURL(body));
 
                     GoogleAnalytics.Instance.LogEvent("Manual Tap Events", "Feedback email button", string.Empty);
 

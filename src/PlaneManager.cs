@@ -122,6 +122,7 @@ public class PlaneManager : MonoBehaviour
                 PlaneSelectCenterOnChild.enabled = true;
                 PlaneSelectCenterOnChild.Recenter();
                 PlaneSelectCenterOnChild.CenterOn(GeneratedPlaneIcons[PlaneID].transform);
+                PlaneSelectCenterOnChild.onFinished -= FinishedInitialCentering;
                 PlaneSelectCenterOnChild.onFinished += FinishedInitialCentering;
                 StartCoroutine(CenterOnNextFrame(GeneratedPlaneIcons[PlaneID].transform));
             }

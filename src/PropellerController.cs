@@ -75,6 +75,6 @@ public class PropellerController : MonoBehaviour
             CurSpeed = Mathf.Lerp((CurSpeed / MaxSpeed), SpeedMod, 3.0f * Time.deltaTime) * MaxSpeed;
 
         Angle += CurSpeed * Time.deltaTime;
-        transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, Angle));
+        transform.localRotation = OriginalLocalRot * Quaternion.Euler(new Vector3(0.0f, 0.0f, Angle));
     }
 }

@@ -19,7 +19,7 @@ public class SkyboxRotationCopy : MonoBehaviour {
 			break;
 
 		default:
-			transform.rotation = Quaternion.Euler(Vector3.forward);
+			transform.rotation = Quaternion.identity;
 			break;
 		}
 	}

@@ -230,6 +230,6 @@ public class SoundManager : MonoBehaviour
 
     public void TempUnmuteSound()
     {
-        MainAudioMixer.SetFloat("MasterVolume", 0.0f);
+        MainAudioMixer.SetFloat("MasterVolume", SaveDataManager.Instance.PlayerSettings.SoundEnabled ? 0.0f : -80.0f);
     }
 }

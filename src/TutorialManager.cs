@@ -601,6 +601,7 @@ public class TutorialManager : MonoBehaviour {
             }
             yield return null;
         }
+        OverrideTimeWait = 0.0f;
         if (MessageBox.Tween != null) {
             MessageBox.WaitingOnHide = true;
             if (Mathf.Approximately((MessageBox.Tween as TweenAlpha).value, 0.0f)) {

@@ -45,7 +45,8 @@ public class ComponentTests
 		using (var P = new Play())
 		{
 			Assert.True(AdMob_Manager.Instance.BannerVisible);
-			Assert.True(Build.Get<UIWidget>("BannerSpace").bottomAnchor.absolute < 0);
+			// 720 px at 320 dpi is 360 dp high, under 400 dp: the 32 dp banner, 16 units at twice the density
+			Assert.Equal(-16, Build.Get<UIWidget>("BannerSpace").bottomAnchor.absolute);
 			P.Run("drag BriefPaper 0 10\nclick BriefHelpButton");
 			Assert.Equal(42.5f, T("BriefPaperContents").localPosition.y, 2);
 			Assert.True(Build.Find("BriefHelp").activeSelf && !Build.Find("BriefMission").activeSelf);
@@ -83,14 +84,16 @@ public class ComponentTests
 			Vector3 Probe = T("ReflectionProbe").localPosition;
 			Assert.True(Vector3.Distance(new Vector3(Cam.localPosition.x, Cam.localPosition.y, -Cam.localPosition.z), Probe) < 0.5f);
 			Assert.True(Build.Get<AmIVisible>("ControlTower").IsVisible);
-			Assert.InRange(T("GroundCrew").eulerAngles.x, 0.5f, 1f);
+			// The ground crew pitches to face the plane
+			Vector3 ToPlane = (FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position - T("GroundCrew").position).normalized;
+			Assert.Equal(ToPlane.y, T("GroundCrew").forward.y, 3);
 			AudioSource Cabin = Build.Get<AudioSource>("CargoPlaneCabinSound");
 			Assert.True(Cabin.isPlaying && Build.Get<PlayRandomSoundLoop>("CargoPlaneCabinSound").AudioLoops.Contains(Cabin.clip));
 			List<Renderer> Lights = Enumerable.Range(0, 10).Select(i => Build.Get<Renderer>("SpawnAirportLight" + i)).ToList();
-			int Dark = Lights.FindIndex(r => !r.enabled);
+			int Lit = Lights.FindIndex(r => r.enabled);
 			P.Run("wait 0.1");
-			Assert.Equal(1, Lights.Count(r => !r.enabled));
-			Assert.NotEqual(Dark, Lights.FindIndex(r => !r.enabled));
+			Assert.Equal(1, Lights.Count(r => r.enabled));
+			Assert.NotEqual(Lit, Lights.FindIndex(r => r.enabled));
 			DockToCameraPoint.Instance.SwitchToDockPoint(1);
 			Assert.Equal(T("CameraDockPoint1").localPosition, Cam.localPosition);
 			Assert.Equal(2, DockToCameraPoint.Instance.CurActiveCam);

@@ -91,6 +91,8 @@ public class FlightTests
 		using (Play P = Fly("wait 2"))
 		{
 			float Slow = FH.PlaneSpeed;
+			// On the runway: altitude 0 above ground, and in brackets the body's height
+			Assert.Matches(@"DistanceLabel: 0\.0FT \([1-9]", P.Screen());
 			string Hud = P.Run("wait 1\naxis Vertical -1\nwait 3\naxis Horizontal 1\nwait 7\nprint");
 			Assert.True(FH.PlaneSpeed > Slow && !FM.IsOnGround && FM.Altitude > 3f);
 			Assert.NotEqual(Quaternion.identity, Build.Find("CargoPlaneTailWingFlapLeft").transform.localRotation);

@@ -322,9 +322,9 @@ public class LevelTests
 			List<Renderer> Runway = Enumerable.Range(0, 10).Select(i => Build.Get<Renderer>("SpawnAirportLight" + i)).ToList();
 			Assert.Equal(Color.yellow, Runway[0].material.GetColor("_Color"));
 			Cycles(P, 60, 4, () => Tower.FindIndex(l => !l.DisabledPlayMode));
-			Cycles(P, 40, 10, () => Runway.FindIndex(r => !r.enabled));
+			Cycles(P, 40, 10, () => Runway.FindIndex(r => r.enabled));
 			Assert.Single(Tower, l => !l.DisabledPlayMode);
-			Assert.Single(Runway, r => !r.enabled);
+			Assert.Single(Runway, r => r.enabled);
 		}
 	}
 

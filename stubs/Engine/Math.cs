@@ -235,6 +235,7 @@ namespace UnityEngine
         public static float Exp(float p) => MathF.Exp(p);
         public static float Sin(float f) => MathF.Sin(f);
         public static float Cos(float f) => MathF.Cos(f);
+        public static float Asin(float f) => MathF.Asin(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
