@@ -1,353 +1,192 @@
-using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
-
 using UnityEngine;
 
-public class JointData
+
+public class PlanePartHandler : MonoBehaviour
 {
-    public Type JointType;
-    public Rigidbody ConnectedBody;
+    public PartStorage PlaneParts;
+    public Transform RootPart;
+    private bool HasInitialized = false;
 
-    public Vector3 Anchor;
-    public Vector3 Axis;
 
-    public Vector3 ConnectedAnchor;
-    public Vector3 SecondaryAxis;
+    public float TotalRigidbodyMass { get; set; }
+    public static PlanePartCollisionHandler ActiveCollisionHandler { get; set; }
 
-    public ConfigurableJointMotion XMotion;
-    public ConfigurableJointMotion YMotion;
-    public ConfigurableJointMotion ZMotion;
 
-    public ConfigurableJointMotion AngularXMotion;
-    public ConfigurableJointMotion AngularYMotion;
-    public ConfigurableJointMotion AngularZMotion;
-
-    public float BreakForce;
-}
-
-[Serializable]
-public class PartData
-{
-    public Transform Part;
-
-    public bool IsPartBroken { get; set; }
-    public PropellerController SelfPropeller { get; set; }
-    public FlapController SelfFlap { get; set; }
-
-    public PartWaterDrag SelfWaterDrag { get; set; }
-
-    public LandingGearHandler SelfGearHandler { get; set; }
-    public ParticleSystem SelfParticleSystem { get; set; }
-
-    public Collider SelfCollider { get; set; }
-
-    private bool IsRootPart;
-    private Transform AttachedParent;
-    private Rigidbody SelfRigidbody;
-
-    private Vector3 DefaultLocalPos;
-    private Quaternion DefaultLocalRot;
-    public PlanePartHandler.Axis RotationAxis;
-    public PlanePartHandler.Dir PartMovementAxis;
-    private float CurrentScriptedExplosionAmount;
-
-    public int EngineTurbineID { get; set; }
-
-    private bool HasPartInitialized;
-    private int JointBreakForceTime = 0;
-    private bool PendingJointForce = false;
-
-    public void InitializePart(Transform RootPart, int inEngineTurbineID)
+    private void OnEnable()
     {
-        if (HasPartInitialized)
-        {
-            return;
-        }
-
-        HasPartInitialized = true;
-
-        DefaultLocalPos = Part.localPosition;
-        DefaultLocalRot = Part.localRotation;
-
-        IsRootPart = Part == RootPart;
-        SelfPropeller = Part.GetComponent<PropellerController>();
-        SelfFlap = Part.GetComponent<FlapController>();
-        SelfGearHandler = Part.GetComponent<LandingGearHandler>();
-        SelfCollider = Part.GetComponent<Collider>();
-
-        if (IsRootPart)
-        {
-            Rigidbody tmpRB = Part.gameObject.GetComponent<Rigidbody>();
-            if (tmpRB != null)
-            {
-                SelfRigidbody = tmpRB;
-                SelfWaterDrag = Part.gameObject.AddComponent<PartWaterDrag>();
-            }
-            else
-            {
-                Debug.Log("The root part of this plane does not have a rigidbody!", Part.gameObject);
-            }
-        }
-        else
-        {
-            AttachedParent = Part.parent;
-        }
-
-        if (inEngineTurbineID >= 0)
-        {
-            ParticleSystem exhaustPS = Part.gameObject.GetComponentInChildren<ParticleSystem>();
-            if (exhaustPS != null)
-            {
-                SelfParticleSystem = exhaustPS;
-            }
-
-            EngineTurbineID = inEngineTurbineID;
-        }
-
-        if (IsRootPart)
-        {
-            PlanePartHandler.ActiveCollisionHandler = Part.gameObject.AddComponent<PlanePartCollisionHandler>();
-        }
-
         ResetDefaults();
     }
 
-    private Vector3 DirToTransformDirection(PlanePartHandler.Dir InputDir)
+
+    private void ResetDefaults()
     {
-        Vector3 targetDir = Vector3.zero;
-
-        switch (InputDir)
-        {
-            case PlanePartHandler.Dir.Forward:
-                targetDir = Part.forward;
-                break;
-
-            case PlanePartHandler.Dir.Right:
-                targetDir = Part.right;
-                break;
-
-            case PlanePartHandler.Dir.Backward:
-                targetDir = -Part.forward;
-                break;
-
-            case PlanePartHandler.Dir.Left:
-                targetDir = -Part.right;
-                break;
-
-            case PlanePartHandler.Dir.Up:
-                targetDir = Part.up;
-                break;
-
-            case PlanePartHandler.Dir.Down:
-                targetDir = -Part.up;
-                break;
-        }
-
-        return targetDir;
+        Physics.gravity = new Vector3(0.0f, -9.81f, 0.0f);
     }
 
-    public void SetExplodeAmount(float Value)
-    {
-        CurrentScriptedExplosionAmount = Value;
 
-        Part.localPosition = DefaultLocalPos + DirToTransformDirection(PartMovementAxis) * Value;
+    private void Update()
+    {
+        if (LevelManager.Instance.ActiveLevelState != LevelManager.PlayerLevelStates.Ingame) return;
+
+        InvokeOnAllParts("UpdatePart");
     }
 
-    public void ResetDefaults(bool AutoUnfreeze = false)
-    {
-        IsPartBroken = false;
-        CurrentScriptedExplosionAmount = 0;
-
-        if (!IsRootPart)
-        {
-            Rigidbody tmpRB = Part.gameObject.GetComponent<Rigidbody>();
-
-            if (tmpRB != null)
-            {
-                GameObject.Destroy(tmpRB);
-            }
-        }
-
-        if (!IsRootPart)
-        {
-            Part.parent = AttachedParent;
-        }
-
-        Part.localPosition = DefaultLocalPos;
-        Part.localRotation = DefaultLocalRot;
-
-        if (SelfRigidbody != null)
-        {
-            SelfRigidbody.angularVelocity = Vector3.zero;
-            SelfRigidbody.velocity = Vector3.zero;
-            SelfRigidbody.isKinematic = AutoUnfreeze ? false : true;
-            SelfRigidbody.useGravity = AutoUnfreeze ? true : false;
-
-            if (SelfWaterDrag != null)
-            {
-                SelfWaterDrag.Reset();
-            }
-        }
-
-        if (SelfPropeller != null)
-        {
-            SelfPropeller.ResetPropeller();
-        }
-        if (SelfFlap != null)
-        {
-            SelfFlap.ResetFlap();
-        }
-        if (SelfGearHandler != null)
-        {
-            SelfGearHandler.ResetLandingGear();
-        }
-
-        if (IsRootPart)
-        {
-            PlanePartHandler.ActiveCollisionHandler.ResetCollisionHandler();
-        }
-    }
-
-    public void UnfreezePlane()
-    {
-        if (SelfRigidbody != null)
-        {
-            SelfRigidbody.isKinematic = false;
-            SelfRigidbody.useGravity = true;
-        }
-    }
-
-    //sets particle rate for plane
-    public void UpdatePart()
-    {
-        if (SelfParticleSystem != null && ThrottleStateHandler.Instance != null)
-        {
-            var RPMBoost = FlightManager.Instance.IsEngineStarted ? FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].EnginePercent : 0;
-
-            ParticleSystem.EmissionModule EPS = SelfParticleSystem.emission;
-
-            if (PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].TotalEngines == 1)
-            {
-                if (ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Left) > 0 && RPMBoost > 0)
-                {
-                    EPS.enabled = true;
-                    SelfParticleSystem.startLifetime = ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Left) * 1.75f * RPMBoost;
-                }
-                else
-                {
-                    EPS.enabled = false;
-                }
-            }
-            else
-            {
-                //left side
-                if (EngineTurbineID <= PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].TotalEngines / 2 - 1)
-                {
-                    if (ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Left) > 0 && RPMBoost > 0)
-                    {
-                        EPS.enabled = true;
-                        SelfParticleSystem.startLifetime = ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Left) * 1.75f * RPMBoost;
-                    }
-                    else
-                    {
-                        EPS.enabled = false;
-                    }
-                }
-                //right side
-                else
-                {
-                    if (ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Right) > 0 && RPMBoost > 0)
-                    {
-                        EPS.enabled = true;
-                        SelfParticleSystem.startLifetime = ThrottleStateHandler.Instance.GetThrottle(ThrottleStateHandler.ThrottleType.Right) * 1.75f * RPMBoost;
-                    }
-                    else
-                    {
-                        EPS.enabled = false;
-                    }
-                }
-            }
-        }
-    }
-
-    public Rigidbody BreakPart()
-    {
-        if (IsRootPart)   //can't break the root part of a plane
-        {
-            return null;
-        }
-
-        IsPartBroken = true;
-        if (SelfPropeller != null)
-        {
-            SelfPropeller.PartBroken();
-        }
-        if (SelfFlap != null)
-        {
-            SelfFlap.PartBroken();
-        }
-        if (SelfGearHandler != null)
-        {
-            SelfGearHandler.PartBroken();
-        }
-
-        Rigidbody SelfRB = Part.gameObject.AddComponent<Rigidbody>();
-        SelfRB.mass = 10f;
-        SelfRB.isKinematic = true;
-        SelfRB.useGravity = true;
-        SelfRB.interpolation = RigidbodyInterpolation.Interpolate;
-        SelfRB.constraints = RigidbodyConstraints.None;
-        SelfRB.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
-        SelfRB.drag = 0;
-        SelfRB.angularDrag = 0;
-        SelfRB.ResetCenterOfMass();
-
-        Part.parent = null;
-
-        return SelfRB;
-    }
 
     public void SetLandingGear(bool IsDown)
     {
-        if (SelfGearHandler)
-        {
-            if (IsDown)
-            {
-                SelfGearHandler.UnFoldLandingGear();
-            }
-            else
-            {
-                SelfGearHandler.FoldLandingGear();
-            }
-        }
+        InvokeOnAllParts("SetLandingGear", new object[] { IsDown });
     }
 
-    Dictionary<string, MethodInfo> CachedMethodInfo = new Dictionary<string, MethodInfo>();
 
-    public void InvokePart(string FunctionName, object[] Parameters)
+    public Rigidbody OnPartBreak(GameObject Part)
     {
-        if (Part == null)
+        Rigidbody BrokenPartRigidbody = null;
+        PartData PartToInvokePartBreak = PlaneParts.GetPart(Part);
+        if (PartToInvokePartBreak != null)
         {
-            return;
+            BrokenPartRigidbody = PartToInvokePartBreak.BreakPart();
+            if (BrokenPartRigidbody != null)
+                StartCoroutine(UnfreezeBrokenPart(BrokenPartRigidbody));
+
+            // Check for important parts being broken that would cause a crash without exploding
+            if (PartToInvokePartBreak == PlaneParts.BodyMiddle) FlightManager.Instance.OnCrashed(FlightManager.CrashTypes.Other);
+            if (PartToInvokePartBreak == PlaneParts.BodyRear) FlightManager.Instance.OnCrashed(FlightManager.CrashTypes.Other);
+            if (PartToInvokePartBreak == PlaneParts.WingLeft) FlightManager.Instance.OnCrashed(FlightManager.CrashTypes.Other);
+            if (PartToInvokePartBreak == PlaneParts.WingRight) FlightManager.Instance.OnCrashed(FlightManager.CrashTypes.Other);
+        }
+        return BrokenPartRigidbody;
+    }
+
+
+    private IEnumerator UnfreezeBrokenPart(Rigidbody BrokenPartRigidbody)
+    {
+        yield return new WaitForFixedUpdate();
+        BrokenPartRigidbody.isKinematic = false;
+        yield return new WaitForSeconds(0.5f);
+        BrokenPartRigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
+    }
+
+
+    public bool IsPartBroken(GameObject Part)
+    {
+        PartData PartData = PlaneParts.GetPart(Part);
+        if (PartData != null) return PartData.IsPartBroken;
+
+        return false;
+    }
+
+
+    private void InvokeOnAllParts(string Func, System.Object[] Param = null)
+    {
+        // As these parts are initializing, we need to add extra
+        // params to the method call to let the part know it's
+        // part index so it can be set to the data
+        if (Func == "InitializePart")
+        {
+            System.Object[] NewParams = new System.Object[Param.Length + 1];
+            for (int i = 0; i < NewParams.Length - 1; i++)
+                NewParams[i] = Param[i];
+
+            NewParams[NewParams.Length - 1] = -1;
+            Param = NewParams;
         }
 
-        switch (FunctionName)
+        PartStorage Parts = PlaneParts;
+        Parts.BodyFront.InvokePart(Func, Param);
+        Parts.BodyMiddle.InvokePart(Func, Param);
+        Parts.BodyRear.InvokePart(Func, Param);
+        Parts.WingRight.InvokePart(Func, Param);
+        Parts.WingLeft.InvokePart(Func, Param);
+        Parts.WingInnerFlapRight.InvokePart(Func, Param);
+        Parts.WingInnerFlapLeft.InvokePart(Func, Param);
+        Parts.WingMiddleFlapRight.InvokePart(Func, Param);
+        Parts.WingMiddleFlapLeft.InvokePart(Func, Param);
+        Parts.WingOuterFlapRight.InvokePart(Func, Param);
+        Parts.WingOuterFlapLeft.InvokePart(Func, Param);
+        Parts.TailWingRight.InvokePart(Func, Param);
+        Parts.TailWingLeft.InvokePart(Func, Param);
+        Parts.TailWingRear.InvokePart(Func, Param);
+        Parts.TailWingFlapRight.InvokePart(Func, Param);
+        Parts.TailWingFlapLeft.InvokePart(Func, Param);
+        Parts.TailWingFlapRear.InvokePart(Func, Param);
+        Parts.LandingGearLeft.InvokePart(Func, Param);
+        Parts.LandingGearRight.InvokePart(Func, Param);
+        Parts.LandingGearFront.InvokePart(Func, Param);
+        Parts.LandingGearLeft2.InvokePart(Func, Param);
+        Parts.LandingGearRight2.InvokePart(Func, Param);
+        Parts.LandingGearLeft3.InvokePart(Func, Param);
+        Parts.LandingGearRight3.InvokePart(Func, Param);
+        Parts.LandingGearLeft4.InvokePart(Func, Param);
+        Parts.LandingGearRight4.InvokePart(Func, Param);
+        Parts.WindowsFront.InvokePart(Func, Param);
+        Parts.WindowsRear.InvokePart(Func, Param);
+        Parts.FlightStickRight.InvokePart(Func, Param);
+        Parts.FlightStickLeft.InvokePart(Func, Param);
+        Parts.Propeller.InvokePart(Func, Param);
+        Parts.Propeller2.InvokePart(Func, Param);
+        Parts.Propeller3.InvokePart(Func, Param);
+        Parts.Propeller4.InvokePart(Func, Param);
+
+        // Missing index param for turbine parts, needs to be set here
+        for (int i = 0; i < PlaneParts.EngineTurbine.Count; i++)
         {
-            case "UpdatePart":
-                UpdatePart();
-                break;
+            if (Func == "InitializePart")
+                Param[Param.Length - 1] = i;
 
-            default:
-                MethodInfo Method;
-                if (!CachedMethodInfo.TryGetValue(FunctionName, out Method))
-                {
-                    Method = this.GetType().GetMethod(FunctionName);
-                    CachedMethodInfo.Add(FunctionName, Method);
-                }
-
-                Method.Invoke(this, Parameters);
-                break;
+            Parts.EngineTurbine[i].InvokePart(Func, Param);
         }
+
+        foreach (PartData Part in Parts.OtherMisc)
+            Part.InvokePart(Func, Param);
+    }
+
+
+    public enum Axis
+    {
+        None,
+        X,
+        Y,
+        Z,
+    }
+
+
+    public enum Dir
+    {
+        Forward,
+        Right,
+        Backward,
+        Left,
+        Up,
+        Down,
+    }
+
+
+    private void Start()
+    {
+        InvokeOnAllParts("InitializePart", new object[] { RootPart });
+        TotalRigidbodyMass = RootPart.GetComponent<Rigidbody>().mass;
+        HasInitialized = true;
+    }
+
+
+    public void InstantRepair()
+    {
+        if (!HasInitialized) return;
+        ResetDefaults();
+        InvokeOnAllParts("ResetDefaults", new object[] { false } );
+    }
+    
+    // Used to unfreeze planes which may have been kept frozen
+    public void UnfreezePlane()
+    {
+        InvokeOnAllParts("UnfreezePlane");
+    }
+
+
+    public void SetExplodeAmount(float Value)
+    {
+        InvokeOnAllParts("SetExplodeAmount", new object[] { Value } );
     }
 }
