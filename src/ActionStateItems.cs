@@ -15,7 +15,6 @@ public class ActionStateChecks
 
 public class ActionStateItems
 {
-    // Fields
     public List<ActionStateChecks> items = new List<ActionStateChecks>();
     
     public void UpdateItems(List<bool> inItems)

@@ -4,10 +4,8 @@
  */
 using UnityEngine;
 
-// Token: 0x02000075 RID: 117
 public class AltimeterHandler : MonoBehaviour
 {
-	// Token: 0x06000570 RID: 1392 RVA: 0x00004627 File Offset: 0x00002827
 	private void Update()
 	{
 		if (LevelManager.Instance.ActiveLevelState != LevelManager.PlayerLevelStates.Ingame)
@@ -20,9 +18,7 @@ public class AltimeterHandler : MonoBehaviour
 		this.AltitudeLabel.text = altitude.ToString("N0") + " FT";
 	}
 
-	// Token: 0x040004DD RID: 1245
 	public UIProgressBar SelfProgressBar;
 
-	// Token: 0x040004DE RID: 1246
 	public UILabel AltitudeLabel;
 }

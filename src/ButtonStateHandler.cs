@@ -8,10 +8,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Token: 0x02000077 RID: 119
 public class ButtonStateHandler : MonoBehaviour
 {
-	// Token: 0x06000574 RID: 1396 RVA: 0x00019580 File Offset: 0x00017780
 	private void Awake()
 	{
 		// Must run before UpdateButton, which sets alpha on this widget for several button types.
@@ -46,19 +44,16 @@ public class ButtonStateHandler : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000575 RID: 1397 RVA: 0x00004672 File Offset: 0x00002872
 	private void OnEnable()
 	{
 		this.UpdateButton();
 	}
 
-	// Token: 0x06000576 RID: 1398 RVA: 0x00004672 File Offset: 0x00002872
 	private void OnClick()
 	{
 		this.UpdateButton();
 	}
 
-	// Token: 0x06000577 RID: 1399 RVA: 0x000196D8 File Offset: 0x000178D8
 	public void UpdateButton()
 	{
 		// Stays false for a type with no case, which leaves the unpressed background.
@@ -129,39 +124,26 @@ public class ButtonStateHandler : MonoBehaviour
 		this.BackgroundSprite.spriteName = (flag ? "DarkButton2_press" : "DarkButton2");
 	}
 
-	// Token: 0x040004EC RID: 1260
 	public ButtonStateHandler.ButtonType Type;
 
-	// Token: 0x040004ED RID: 1261
 	private UIWidget SelfWidget;
 
-	// Token: 0x040004EE RID: 1262
 	public UISprite BackgroundSprite;
 
-	// Token: 0x040004EF RID: 1263
 	public UISprite IconSprite;
 
-	// Token: 0x040004F0 RID: 1264
 	public UILabel IconLabel;
 
-	// Token: 0x040004F1 RID: 1265
 	private List<int> TopAnchorInit = new List<int>();
 
-	// Token: 0x040004F2 RID: 1266
 	private List<int> BottomAnchorInit = new List<int>();
 
-	// Token: 0x02000078 RID: 120
 	public enum ButtonType
 	{
-		// Token: 0x040004F4 RID: 1268
 		Engine,
-		// Token: 0x040004F5 RID: 1269
 		LandingGear,
-		// Token: 0x040004F6 RID: 1270
 		DrivingGear,
-		// Token: 0x040004F7 RID: 1271
 		DoubleSpeed,
-		// Token: 0x040004F8 RID: 1272
 		Special
 	}
 }

@@ -4,10 +4,8 @@
  */
 using UnityEngine;
 
-// Token: 0x0200007D RID: 125
 public class CharacterRotateTowardPlayer : MonoBehaviour
 {
-	// Token: 0x06000580 RID: 1408 RVA: 0x000199A8 File Offset: 0x00017BA8
 	private void Update()
 	{
 		if (LevelManager.Instance.ActiveLevelState != LevelManager.PlayerLevelStates.Ingame)

@@ -5,22 +5,18 @@
  */
 using UnityEngine;
 
-// Token: 0x02000087 RID: 135
 public class DownloadProgressManager : MonoBehaviour
 {
-	// Token: 0x0600059D RID: 1437 RVA: 0x0000479E File Offset: 0x0000299E
 	private void Awake()
 	{
 		DownloadProgressManager.Instance = this;
 	}
 
-	// Token: 0x0600059E RID: 1438 RVA: 0x000047A6 File Offset: 0x000029A6
 	public void SetPrependString(string SetString)
 	{
 		this.PrependString = SetString;
 	}
 
-	// Token: 0x0600059F RID: 1439 RVA: 0x00019AB0 File Offset: 0x00017CB0
 	public void SetDownloadProgressState(bool IsEnabled)
 	{
 		if (IsEnabled)
@@ -40,7 +36,6 @@ public class DownloadProgressManager : MonoBehaviour
 		this.UpdateProgress(0f);
 	}
 
-	// Token: 0x060005A0 RID: 1440 RVA: 0x00019B14 File Offset: 0x00017D14
 	public void UpdateProgress(float Percent)
 	{
 		// A fraction of 0.456 becomes 45.6 and rounds to 46, giving the prefix followed by "..
@@ -48,18 +43,13 @@ public class DownloadProgressManager : MonoBehaviour
 		this.ProgressLabel.text = this.PrependString + ".. [FFFF00](" + Mathf.RoundToInt(Percent * 100f).ToString() + "%)[-]";
 	}
 
-	// Token: 0x04000532 RID: 1330
 	public static DownloadProgressManager Instance;
 
-	// Token: 0x04000533 RID: 1331
 	public GameObject ProgressContainer;
 
-	// Token: 0x04000534 RID: 1332
 	public UILabel ProgressLabel;
 
-	// Token: 0x04000535 RID: 1333
 	private string PrependString;
 
-	// Token: 0x04000536 RID: 1334
 	private GameManager.QualityLevels PreDownloadQuality;
 }
