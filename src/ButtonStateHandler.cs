@@ -57,17 +57,17 @@ public class ButtonStateHandler : MonoBehaviour
 	public void UpdateButton()
 	{
 		// Stays false for a type with no case, which leaves the unpressed background.
-		bool flag = false;
+		bool IsPressed = false;
         // Looked up for every type but used only by the Special case.
         FlightHandler flightHandler = FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane];
         switch (this.Type)
         {
 		case ButtonStateHandler.ButtonType.Engine:
-			flag = FlightManager.Instance.IsEngineStarted;
+			IsPressed = FlightManager.Instance.IsEngineStarted;
 			// Subtracting from the stored base, such as 11 from a base of 20 to get 9, gives the
 			// same result however many times the button updates.
-			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
-            this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (IsPressed ? 11 : 0);
+            this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (IsPressed ? 11 : 0);
             this.IconSprite.ResetAndUpdateAnchors();
 			break;
 		case ButtonStateHandler.ButtonType.DrivingGear:
@@ -75,12 +75,12 @@ public class ButtonStateHandler : MonoBehaviour
 			bool isOnGround = FlightManager.Instance.IsOnGround;
 			// When airborne the button always reads pressed with "F"; on the ground it follows the
 			// forward flag.
-			flag = (!isOnGround || FlightManager.Instance.IsDrivingGearForward);
+			IsPressed = (!isOnGround || FlightManager.Instance.IsDrivingGearForward);
 			// The button is dimmed to 0.4 alpha whenever the plane is not on the ground.
 			this.SelfWidget.alpha = (isOnGround ? 1f : 0.4f);
-			this.IconLabel.text = (flag ? "F" : "R");
-			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
-			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+			this.IconLabel.text = (IsPressed ? "F" : "R");
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (IsPressed ? 11 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (IsPressed ? 11 : 0);
 			this.IconLabel.ResetAndUpdateAnchors();
 			break;
 		}
@@ -89,39 +89,39 @@ public class ButtonStateHandler : MonoBehaviour
 			bool hasLandingGear = PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].HasLandingGear;
 			// A plane without landing gear never shows the gear as down, even if the gear flag is
 			// set.
-			flag = (hasLandingGear && FlightManager.Instance.IsLandingGearDown);
+			IsPressed = (hasLandingGear && FlightManager.Instance.IsLandingGearDown);
 			this.SelfWidget.alpha = (hasLandingGear ? 1f : 0.4f);
 			// A vertical flip of the icon marks the gear as down.
-			this.IconSprite.flip = (flag ? UIBasicSprite.Flip.Vertically : UIBasicSprite.Flip.Nothing);
-			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 11 : 0);
-			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 11 : 0);
+			this.IconSprite.flip = (IsPressed ? UIBasicSprite.Flip.Vertically : UIBasicSprite.Flip.Nothing);
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (IsPressed ? 11 : 0);
+			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (IsPressed ? 11 : 0);
 			this.IconSprite.ResetAndUpdateAnchors();
 			break;
 		}
 		// Both the icon and the label move by 8 instead of 11, each from its own stored base.
 		case ButtonStateHandler.ButtonType.DoubleSpeed:
-			flag = FlightManager.Instance.IsDoubleSpeedActive;
-			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 8 : 0);
-			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 8 : 0);
-			this.IconLabel.text = (flag ? "X2" : "X1");
-			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[1] - (flag ? 8 : 0);
-			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[1] - (flag ? 8 : 0);
+			IsPressed = FlightManager.Instance.IsDoubleSpeedActive;
+			this.IconSprite.topAnchor.absolute = this.TopAnchorInit[0] - (IsPressed ? 8 : 0);
+			this.IconSprite.bottomAnchor.absolute = this.BottomAnchorInit[0] - (IsPressed ? 8 : 0);
+			this.IconLabel.text = (IsPressed ? "X2" : "X1");
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[1] - (IsPressed ? 8 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[1] - (IsPressed ? 8 : 0);
 			this.IconSprite.ResetAndUpdateAnchors();
 			this.IconLabel.ResetAndUpdateAnchors();
 			break;
 		case ButtonStateHandler.ButtonType.Special:
 			// Shows pressed only when the plane has a special and it is enabled.
-			flag = (flightHandler.PlaneHasSpecial() && flightHandler.SpecialEnabled);
+			IsPressed = (flightHandler.PlaneHasSpecial() && flightHandler.SpecialEnabled);
 			// Locked specials, or planes with none, are dimmed even though their pressed state may
 			// still show.
 			this.SelfWidget.alpha = ((flightHandler.PlaneHasSpecial() && !flightHandler.SpecialLocked) ? 1f : 0.4f);
-			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (flag ? 8 : 0);
-			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (flag ? 8 : 0);
+			this.IconLabel.topAnchor.absolute = this.TopAnchorInit[0] - (IsPressed ? 8 : 0);
+			this.IconLabel.bottomAnchor.absolute = this.BottomAnchorInit[0] - (IsPressed ? 8 : 0);
 			this.IconLabel.ResetAndUpdateAnchors();
 			break;
 		}
 		// All types share this pressed and unpressed background pair.
-		this.BackgroundSprite.spriteName = (flag ? "DarkButton2_press" : "DarkButton2");
+		this.BackgroundSprite.spriteName = (IsPressed ? "DarkButton2_press" : "DarkButton2");
 	}
 
 	public ButtonStateHandler.ButtonType Type;

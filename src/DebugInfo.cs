@@ -15,17 +15,8 @@ public class DebugInfo : MonoBehaviour
 	{
 		// A string is built and assigned every frame, so the label always holds the latest
 		// reading.
-		this.SelfLabel.text = string.Concat(new string[]
-		{
-			"TOTAL FREE: ",
-			JarLoader.GetAvailableMemory().ToString(),
-			"\nALLOC FREE: ",
-			JarLoader.GetFreeMemory().ToString(),
-			"\nTOTAL: ",
-			JarLoader.GetTotalMemory().ToString(),
-			"\nUSED: ",
-			JarLoader.GetUsedMemory().ToString()
-		});
+		this.SelfLabel.text = "TOTAL FREE: " + JarLoader.GetAvailableMemory() + "\nALLOC FREE: " + JarLoader.GetFreeMemory() +
+			"\nTOTAL: " + JarLoader.GetTotalMemory() + "\nUSED: " + JarLoader.GetUsedMemory();
 	}
 
 	private UILabel SelfLabel;

@@ -13,13 +13,13 @@ public class DisplayPlayerStats : MonoBehaviour
 	public void OnEnable()
 	{
 		AnalyticsStore SA = SaveDataManager.Instance.PlayerAnalytics;
-		int Secs = Mathf.FloorToInt((SA.TotalPlayTime/60) % 60);
-		int Mins = Mathf.FloorToInt((SA.TotalPlayTime/60/60) % 24);
-		int Hrs = Mathf.FloorToInt(SA.TotalPlayTime/60/60/24);
+		int Mins = Mathf.FloorToInt((SA.TotalPlayTime/60) % 60);
+		int Hours = Mathf.FloorToInt((SA.TotalPlayTime/60/60) % 24);
+		int Days = Mathf.FloorToInt(SA.TotalPlayTime/60/60/24);
 		
 		string LabelStats = string.Empty;
 		
-		LabelStats += "[4BAC4E]Play Time:[-] " + Hrs + "d " + Mins + "h " + Secs + "m\n";
+		LabelStats += "[4BAC4E]Play Time:[-] " + Days + "d " + Hours + "h " + Mins + "m\n";
 		LabelStats += "[4BAC4E]Total Plays:[-] " + SA.TotalPlays + "\n";
 		LabelStats += "[4BAC4E]Crashes:[-] " + SA.TotalCrashes;
 		

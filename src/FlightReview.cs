@@ -32,8 +32,8 @@ public class FlightReview : MonoBehaviour
 
 		if (PilotRatingLabel != null)
 		{
-			int HasHighestScore = PlayerPrefs.GetInt("PilotRating_" + 0, -1);
-			if (ScorePercentage > HasHighestScore)
+			int HighestScore = PlayerPrefs.GetInt("PilotRating_" + 0, -1);
+			if (ScorePercentage > HighestScore)
 			{
 				PlayerPrefs.SetInt("PilotRating_" + 0, ScorePercentage);
 			}

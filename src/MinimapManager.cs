@@ -117,10 +117,10 @@ public class MinimapManager : MonoBehaviour
     /// </summary>
     public int CreateMarker(MarkerType Type, Vector3 LocationData, Vector3 Scale, Color Color, bool AlwaysVisible, bool RotateAway, bool RotateAwayOffScreen, MarkerStates State, MarkerSprites Sprite, MarkerSprites OffScreenSprite)
     {
-        GameObject m = NGUITools.AddChild(MinimapContainer, IconTemplate);
-        UISprite l = m.GetComponent<UISprite>();
-        l.depth = 5;
-        Markers[(int)Type].Data.Add(new MarkerData(m, LocationData, Scale, Color, AlwaysVisible, RotateAway, RotateAwayOffScreen, State, Sprite, OffScreenSprite, l));
+        GameObject MarkerObj = NGUITools.AddChild(MinimapContainer, IconTemplate);
+        UISprite MarkerSprite = MarkerObj.GetComponent<UISprite>();
+        MarkerSprite.depth = 5;
+        Markers[(int)Type].Data.Add(new MarkerData(MarkerObj, LocationData, Scale, Color, AlwaysVisible, RotateAway, RotateAwayOffScreen, State, Sprite, OffScreenSprite, MarkerSprite));
         int id = Markers[(int)Type].Data.Count - 1; // get our id for setting state
         // Force is required because the new data already stores State; without it the equal-state
         // check would return before SetActive runs, leaving the clone active.
@@ -205,9 +205,9 @@ public class MinimapManager : MonoBehaviour
                     continue;
                 // This is the squared distance, compared with a squared range to avoid a square
                 // root for every marker.
-                float Distance = Vector3.SqrMagnitude(SelfCoords - Marker.Location);
+                float SqrDistance = Vector3.SqrMagnitude(SelfCoords - Marker.Location);
                 float RangeSquared = Mathf.Pow(MinimapSize * ZoomLevel, 2);
-                bool OutOfRange = Distance > RangeSquared; // general range check, should almost always be true unless super zoomed
+                bool OutOfRange = SqrDistance > RangeSquared; // general range check, should almost always be true unless super zoomed
                 if (!OutOfRange || Marker.AlwaysVisible)
                 {
                     if (Marker.AlwaysVisible && OutOfRange)
@@ -215,31 +215,31 @@ public class MinimapManager : MonoBehaviour
                         // Clamping the squared distance to RangeSquared puts the marker on the
                         // edge. At zoom 1 with size 120, a marker 300 units away is drawn 120
                         // units out, in its true direction.
-                        Distance = Mathf.Clamp(Distance, 0, RangeSquared); // clamps it, because it's out of range
+                        SqrDistance = Mathf.Clamp(SqrDistance, 0, RangeSquared); // clamps it, because it's out of range
                     }
                     // end if else always visible
                     SetMarkerState((MarkerType)i, MarkerStates.Visible, j); // will only set if it isn't currently
                     /* Formula: PIXEL location = (this loc - player loc).normalized * sqrt(distance) / zoom; */
-                    Vector3 NormalizedDistance = (Marker.Location - SelfCoords).normalized;
+                    Vector3 Direction = (Marker.Location - SelfCoords).normalized;
                     // World x maps to map x and world z to map y, scaled by distance / zoom. For
                     // example, an offset of (30, 0, 40) at zoom 1 gives (0.6, 0.8) * 50 = (30,
                     // 40); at zoom 2 it gives (15, 20).
-                    Vector2 PixelIs = new Vector2
+                    Vector2 PixelPos = new Vector2
                     {
-                        x = NormalizedDistance.x,
-                        y = NormalizedDistance.z
-                    } * (Mathf.Sqrt(Distance) / ZoomLevel);
+                        x = Direction.x,
+                        y = Direction.z
+                    } * (Mathf.Sqrt(SqrDistance) / ZoomLevel);
 
                     //Rotate around point
                     if (MinimapCamera.Instance.DoRotate)
                     {
-                        Vector2 Point = PixelIs;
+                        Vector2 Point = PixelPos;
                         // Standard 2D rotation of the map position by the minimap camera's yaw.
-                        PixelIs.x = Cos * Point.x - Sin * Point.y;
-                        PixelIs.y = Sin * Point.x + Cos * Point.y;
+                        PixelPos.x = Cos * Point.x - Sin * Point.y;
+                        PixelPos.y = Sin * Point.x + Cos * Point.y;
                     }
 
-                    Marker.Obj.transform.localPosition = PixelIs;
+                    Marker.Obj.transform.localPosition = PixelPos;
 
                     UISprite Sprite = Marker.CachedSprite;
                     // The off-screen sprite is chosen whenever the marker is beyond range, which
