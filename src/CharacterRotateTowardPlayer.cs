@@ -12,9 +12,9 @@ public class CharacterRotateTowardPlayer : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 normalized = (base.transform.position - FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position).normalized;
+		Vector3 Direction = (base.transform.position - FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody.transform.position).normalized;
 		Vector3 eulerAngles = base.transform.eulerAngles;
 		// The pitch that faces the plane, in degrees, becomes the x Euler angle; y and z are kept.
-		base.transform.eulerAngles = new Vector3(Mathf.Asin(normalized.y) * Mathf.Rad2Deg, eulerAngles.y, eulerAngles.z);
+		base.transform.eulerAngles = new Vector3(Mathf.Asin(Direction.y) * Mathf.Rad2Deg, eulerAngles.y, eulerAngles.z);
 	}
 }

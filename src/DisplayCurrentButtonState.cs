@@ -34,9 +34,9 @@ public class DisplayCurrentButtonState : MonoBehaviour {
 				break;
 			
 			case ButtonType.Wipers:
-				// A missing wiper manager counts as off; any positive RotationInterval counts as
+				// A missing wiper manager counts as off; any positive WipeSpeed counts as
 				// on.
-				if (WindscreenWiperManager.Instance != null && WindscreenWiperManager.Instance.RotationInterval > 0f) {
+				if (WindscreenWiperManager.Instance != null && WindscreenWiperManager.Instance.WipeSpeed > 0f) {
 					OnOffBG.color = OnColor;
 					OnOffLabel.text = "ON";
 				} else {

@@ -53,15 +53,15 @@ public class FireManager : MonoBehaviour
 		
 		for(int i = 0; i < FireList.Count; i++)
 		{
-			bool bCaseSkip = false;
+			bool IsPutOut = false;
 			for(int o = 0; o < FiresPutOut.Count; o++)
 			{
 				if(FiresPutOut[o] == i)
 				{
-					bCaseSkip = true;
+					IsPutOut = true;
 				}
 			}
-			if(bCaseSkip)continue;
+			if(IsPutOut)continue;
 			
 			float TempDist = Vector3.Distance( FlightPos, FireList[i].transform.position);
 			

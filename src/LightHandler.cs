@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LightHandler : MonoBehaviour
 {
-    private float FlashSpeed = 1.0f;
+    private float FlashInterval = 1.0f;
 	private Material LightMaterial;
 	private bool FlashIsActive;
 	private float FlashCounter;
@@ -26,17 +26,17 @@ public class LightHandler : MonoBehaviour
 
 		// Otherwise update timer
 		FlashCounter += Time.deltaTime;
-		if (FlashCounter >= FlashSpeed)
+		if (FlashCounter >= FlashInterval)
 		{
             SelfRenderer.enabled = !SelfRenderer.enabled;
             FlashCounter = 0.0f;
 		}
 	}
 	
-	public void SetFlashing(float FlashInterval)
+	public void SetFlashing(float Interval)
 	{
 		FlashIsActive = true;
-		FlashSpeed = FlashInterval;
+		FlashInterval = Interval;
 	}
 	
 	public void SetLight(bool State)

@@ -90,9 +90,9 @@ public class SkyboxManager : MonoBehaviour {
 		}
 
 		RainWorldEmission = RainWorld.emission;
-		foreach (ParticleSystem WPtc in RainSplashControllers)
+		foreach (ParticleSystem SplashSystem in RainSplashControllers)
 		{
-			RainSplashControllersEmission.Add(WPtc.emission);
+			RainSplashControllersEmission.Add(SplashSystem.emission);
 		}
 		LightningEmission = Lightning.emission;
 
@@ -527,8 +527,7 @@ public class SkyboxManager : MonoBehaviour {
 
 	IEnumerator CleanupTextures()
 	{
-		AsyncOperation UnloadAssets = Resources.UnloadUnusedAssets();;
-		yield return UnloadAssets;
+		yield return Resources.UnloadUnusedAssets();
 	}
 
 

@@ -10,7 +10,7 @@ public class WindscreenWiperManager : MonoBehaviour
 	public float WipeAngle = 90f;
 
 	// Sweeps per second; 0 is off
-	public float RotationInterval { get; private set; }
+	public float WipeSpeed { get; private set; }
 	private float WipeDelay;
 	private float WipeProgress;
 	private float DelayTimer;
@@ -23,7 +23,7 @@ public class WindscreenWiperManager : MonoBehaviour
 	public void SetWiperSpeed(float Delay, float Speed)
 	{
 		WipeDelay = Delay;
-		RotationInterval = Speed;
+		WipeSpeed = Speed;
 	}
 
 	void Update()
@@ -32,14 +32,14 @@ public class WindscreenWiperManager : MonoBehaviour
 		if (WipeProgress == 0f)
 		{
 			DelayTimer += Time.deltaTime;
-			if (RotationInterval <= 0f || DelayTimer < WipeDelay)
+			if (WipeSpeed <= 0f || DelayTimer < WipeDelay)
 				return;
 			DelayTimer = 0f;
 			SoundManager.Instance.PlaySound(SoundManager.SoundList.Windscreen);
 		}
 
 		// A sweep started goes back to rest even when switched off
-		WipeProgress += Time.deltaTime * Mathf.Max(RotationInterval, 1f);
+		WipeProgress += Time.deltaTime * Mathf.Max(WipeSpeed, 1f);
 		if (WipeProgress >= 1f)
 		{
 			WipeProgress = 0f;
