@@ -136,148 +136,142 @@ public class TutorialManager : MonoBehaviour {
             }
         }
 
-        int ActivePlane = PlaneManager.Instance.CurrentPlane;
-
-        switch (0) {
-            case 0:
-                switch (TutorialStage) {
-                    case 0: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 0.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Let's see what you've got pilot![-]", "I'll take you through the flight basics but from there you're on your own so listen carefully!\n[FF0000]Tap to continue![-]", 0, 0.0f, TutorialTypes.None, FocusType.None, TutorialTypes.None, true);
-                            } else if (HasSkipTapped) {
-                                if (HideMessage(0)) { }
-                            } else if (DarkBackground.cachedGameObject.activeSelf == false) {
-                                DarkBackground.cachedGameObject.SetActive(true);
-                            }
-                            break;
-                        }
-                    case 1: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 0.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Start the engine![-]", "Tap the engine button to start the engine.", 1, 0.0f, TutorialTypes.Light_EngineButton, FocusType.LightCircle, TutorialTypes.None);
-                            } else if (FlightManager.Instance.IsEngineStarted) {
-                                if (HideMessage(1)) { }
-                            }
-                            break;
-                        }
-                    case 2: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Increase throttle[-]", "Great! Now slide the plane throttle upwards to start moving.", 1, 0.0f, TutorialTypes.Hand_ThrottleBottom, FocusType.HandPointer, TutorialTypes.Hand_ThrottleTop, false, 2.0f);
-                            } else if (Mathf.Abs(FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].EngineTarget) >= 0.8f) {
-                                if (HideMessage(1)) { }
-                            }
-                            break;
-                        }
-                    case 3: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            ResetActiveIfControlsChanged = true;
-                            switch (GameManager.Instance.ActiveControlMode) {
-                                case GameManager.ControlModes.Buttons: {
-                                        if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                            ShowMessage("[FF8800]Pull back the joystick![-]", "Keep the joystick pulled down until your plane lifts off the ground!", 1, 0.0f, TutorialTypes.Hand_JoystickCenter, FocusType.HandPointer, TutorialTypes.Hand_JoystickBottom, false, 2.0f);
-                                        } else if (!FlightManager.Instance.IsOnGround) {
-                                            if (HideMessage(1)) { }
-                                        }
-                                        break;
-                                    }
-                                case GameManager.ControlModes.Accelerometer: {
-                                        if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                            ShowMessage("[FF8800]Tilt back your device![-]", "Keep your device tilted back until your plane lifts off the ground!", 1, 0.0f, TutorialTypes.Pos_Joystick, FocusType.MultiFrame, TutorialTypes.None, false, 0.5f, "tiltframe");
-                                        } else if (!FlightManager.Instance.IsOnGround) {
-                                            if (HideMessage(1)) { }
-                                        }
-                                        break;
-                                    }
-                            }
-                            break;
-                        }
-                    case 4: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Reach an altitude of 200FT[-]", "We're off the ground! Now bring the plane up to a safe altitude of 200FT", 1, 0.0f, TutorialTypes.Arrow_Altimeter, FocusType.HorizontalArrow, TutorialTypes.None);
-                            } else if (FlightManager.Instance.Altitude >= 200.0f) {
-                                if (HideMessage(1)) { }
-                            }
-                            break;
-                        }
-                    case 5: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                if (LevelManager.Instance.CollectableEnabled) {
-                                    ShowMessage("[FF8800]Gold rings![-]", "You're free to fly around and explore but look out for the 100 gold rings hidden around the map too!", 1, 8.0f);
-                                } else {
-                                    ShowMessage("[FF8800]Explore![-]", "You're free to fly around and explore the island, practise landings or perform some stunts!", 1, 8.0f);
-                                }
-                            }
-                            break;
-                        }
-                    case 6: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 3.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Camera angles![-]", "Tap this button to rotate between the different camera angles!", 1, 4.0f, TutorialTypes.Arrow_SwitchCameraButton, FocusType.HorizontalArrow, TutorialTypes.None);
-                                AnalyticsSpecialCameraRecord = true;
-                            }
-                            break;
-                        }
-                    case 7: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 2.0f && !IsTutorialActive) {
-                                ShowMessage("[FF8800]Want to speed up the flight?[-]", "Tap this button to toggle between fast and normal time progression!", 1, 4.0f, TutorialTypes.Arrow_TimeProgression, FocusType.HorizontalArrow, TutorialTypes.None);
-                                AnalyticsSpecialTimeProgressionRecord = true;
-                            }
-                            break;
-                        }
-                    case 8: {
-                            if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
-                                TutorialStage++;
-                                return;
-                            }
-                            if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
-                                if (LevelManager.Instance.CollectableEnabled) {
-                                    ShowMessage("[FF8800]Good luck pilot![-]", "You're on your own from here pilot! Explore the island and collect all 100 gold rings!", 1, 6.0f);
-                                } else {
-                                    ShowMessage("[FF8800]Good luck pilot![-]", "You're on your own from here pilot! Have fun exploring the island!", 1, 6.0f);
-                                }
-                                SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial = true;
-                            }
-                            break;
-                        }
+        switch (TutorialStage) {
+            case 0: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 0.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Let's see what you've got pilot![-]", "I'll take you through the flight basics but from there you're on your own so listen carefully!\n[FF0000]Tap to continue![-]", 0, 0.0f, TutorialTypes.None, FocusType.None, TutorialTypes.None, true);
+                    } else if (HasSkipTapped) {
+                        HideMessage(0);
+                    } else if (DarkBackground.cachedGameObject.activeSelf == false) {
+                        DarkBackground.cachedGameObject.SetActive(true);
+                    }
+                    break;
                 }
-                break;
+            case 1: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 0.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Start the engine![-]", "Tap the engine button to start the engine.", 1, 0.0f, TutorialTypes.Light_EngineButton, FocusType.LightCircle, TutorialTypes.None);
+                    } else if (FlightManager.Instance.IsEngineStarted) {
+                        HideMessage(1);
+                    }
+                    break;
+                }
+            case 2: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Increase throttle[-]", "Great! Now slide the plane throttle upwards to start moving.", 1, 0.0f, TutorialTypes.Hand_ThrottleBottom, FocusType.HandPointer, TutorialTypes.Hand_ThrottleTop, false, 2.0f);
+                    } else if (Mathf.Abs(FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].EngineTarget) >= 0.8f) {
+                        HideMessage(1);
+                    }
+                    break;
+                }
+            case 3: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    ResetActiveIfControlsChanged = true;
+                    switch (GameManager.Instance.ActiveControlMode) {
+                        case GameManager.ControlModes.Buttons: {
+                                if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                                    ShowMessage("[FF8800]Pull back the joystick![-]", "Keep the joystick pulled down until your plane lifts off the ground!", 1, 0.0f, TutorialTypes.Hand_JoystickCenter, FocusType.HandPointer, TutorialTypes.Hand_JoystickBottom, false, 2.0f);
+                                } else if (!FlightManager.Instance.IsOnGround) {
+                                    HideMessage(1);
+                                }
+                                break;
+                            }
+                        case GameManager.ControlModes.Accelerometer: {
+                                if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                                    ShowMessage("[FF8800]Tilt back your device![-]", "Keep your device tilted back until your plane lifts off the ground!", 1, 0.0f, TutorialTypes.Pos_Joystick, FocusType.MultiFrame, TutorialTypes.None, false, 0.5f, "tiltframe");
+                                } else if (!FlightManager.Instance.IsOnGround) {
+                                    HideMessage(1);
+                                }
+                                break;
+                            }
+                    }
+                    break;
+                }
+            case 4: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Reach an altitude of 200FT[-]", "We're off the ground! Now bring the plane up to a safe altitude of 200FT", 1, 0.0f, TutorialTypes.Arrow_Altimeter, FocusType.HorizontalArrow, TutorialTypes.None);
+                    } else if (FlightManager.Instance.Altitude >= 200.0f) {
+                        HideMessage(1);
+                    }
+                    break;
+                }
+            case 5: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                        if (LevelManager.Instance.CollectableEnabled) {
+                            ShowMessage("[FF8800]Gold rings![-]", "You're free to fly around and explore but look out for the 100 gold rings hidden around the map too!", 1, 8.0f);
+                        } else {
+                            ShowMessage("[FF8800]Explore![-]", "You're free to fly around and explore the island, practise landings or perform some stunts!", 1, 8.0f);
+                        }
+                    }
+                    break;
+                }
+            case 6: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 3.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Camera angles![-]", "Tap this button to rotate between the different camera angles!", 1, 4.0f, TutorialTypes.Arrow_SwitchCameraButton, FocusType.HorizontalArrow, TutorialTypes.None);
+                        AnalyticsSpecialCameraRecord = true;
+                    }
+                    break;
+                }
+            case 7: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 2.0f && !IsTutorialActive) {
+                        ShowMessage("[FF8800]Want to speed up the flight?[-]", "Tap this button to toggle between fast and normal time progression!", 1, 4.0f, TutorialTypes.Arrow_TimeProgression, FocusType.HorizontalArrow, TutorialTypes.None);
+                        AnalyticsSpecialTimeProgressionRecord = true;
+                    }
+                    break;
+                }
+            case 8: {
+                    if (SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial) {
+                        TutorialStage++;
+                        return;
+                    }
+                    if (TimeSinceLastTutorialMessage >= 1.0f && !IsTutorialActive) {
+                        if (LevelManager.Instance.CollectableEnabled) {
+                            ShowMessage("[FF8800]Good luck pilot![-]", "You're on your own from here pilot! Explore the island and collect all 100 gold rings!", 1, 6.0f);
+                        } else {
+                            ShowMessage("[FF8800]Good luck pilot![-]", "You're on your own from here pilot! Have fun exploring the island!", 1, 6.0f);
+                        }
+                        SaveDataManager.Instance.PlayerAnalytics.HasSeenIntroTutorial = true;
+                    }
+                    break;
+                }
         }
     }
 
     //Initiates a message to show to the player
     public void ShowMessage(string Heading, string Description, int MessageBoxID, float AutoHideTime = 0.0f,
-            TutorialTypes Types = TutorialTypes.None, FocusType SelectedFocusType = FocusType.None, TutorialTypes TypeTo = TutorialTypes.None,
+            TutorialTypes Type = TutorialTypes.None, FocusType SelectedFocusType = FocusType.None, TutorialTypes TypeTo = TutorialTypes.None,
             bool DarkenBackground = false, float TweenDuration = 0.0f, string SpriteAnimPrefix = "", bool PauseWhileActive = false) {
-        StartCoroutine(RunShowMessage(Heading, Description, MessageBoxID, AutoHideTime, Types, SelectedFocusType, TypeTo, DarkenBackground, TweenDuration, SpriteAnimPrefix, PauseWhileActive));
+        StartCoroutine(RunShowMessage(Heading, Description, MessageBoxID, AutoHideTime, Type, SelectedFocusType, TypeTo, DarkenBackground, TweenDuration, SpriteAnimPrefix, PauseWhileActive));
     }
 
     //Handles checking all other tweeners aren't in use, starting new tweens and setting message values
