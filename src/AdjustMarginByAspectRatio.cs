@@ -20,11 +20,11 @@ public class AdjustMarginByAspectRatio : MonoBehaviour {
 		float ScreenHeight = Screen.height;
 		float ScreenAspect = ScreenWidth / ScreenHeight;
 
-		float final = Mathf.InverseLerp(MinAspect, MaxAspect, ScreenAspect);
+		float t = Mathf.InverseLerp(MinAspect, MaxAspect, ScreenAspect);
 
 		// Aspect 1.25 gives t 0.5 and a margin of 55. A 16:9 screen (1.78) clamps t to 1, giving a
 		// margin of 10.
-		int margin = Mathf.RoundToInt(Mathf.Lerp(MaxMargin, MinMargin, final));
+		int margin = Mathf.RoundToInt(Mathf.Lerp(MaxMargin, MinMargin, t));
 
 		SelfWidget.topAnchor.absolute = -margin;
 		SelfWidget.bottomAnchor.absolute = margin;

@@ -336,7 +336,6 @@ public class FlightHandler : MonoBehaviour
 	private void RaycastCollisionTest()
 	{
 		RaycastHit LineHit;
-		LineHit = new RaycastHit();
 		
 		if (PrevPlanePosition != SelfRigidbody.transform.position && PrevPlanePosition != Vector3.zero && Physics.Linecast(PrevPlanePosition, SelfRigidbody.transform.position, out LineHit, FM.GroundLayerMask, QueryTriggerInteraction.Ignore))
 		{
@@ -689,8 +688,8 @@ public class FlightHandler : MonoBehaviour
 			}
 		}
 		
-		var EnvironmentSimulateSpeed = ((int)SkyboxManager.Instance.CurrentWeatherState * 0.2f * PlaneSpeedPercent);
-		ExpRollDirection = Vector3.Lerp(ExpRollDirection, ExpRollDirection + ForceDirection * (Random.Range(-EnvironmentSimulateSpeed, EnvironmentSimulateSpeed) - MalfunctionBias), 5.0f * Time.deltaTime);
+		var WeatherTurbulence = ((int)SkyboxManager.Instance.CurrentWeatherState * 0.2f * PlaneSpeedPercent);
+		ExpRollDirection = Vector3.Lerp(ExpRollDirection, ExpRollDirection + ForceDirection * (Random.Range(-WeatherTurbulence, WeatherTurbulence) - MalfunctionBias), 5.0f * Time.deltaTime);
 		PlaneRollValue = Vector3.Lerp(PlaneRollValue, ExpRollDirection, 5.0f * Time.deltaTime);
 		
 		if (!IsInvertedRoll)

@@ -350,8 +350,8 @@ public class FlightManager : MonoBehaviour
 
 	public void QualitySettingsChanged()
 	{
-		var CurrentQaulitySetting = SaveDataManager.Instance.PlayerSettings.QualityLevel;
-		switch (CurrentQaulitySetting)
+		var CurrentQualitySetting = SaveDataManager.Instance.PlayerSettings.QualityLevel;
+		switch (CurrentQualitySetting)
 		{
 			case GameManager.QualityLevels.Low:
 				CameraFollow.Instance.SetFarClipRange(10000f);
@@ -622,11 +622,11 @@ public class FlightManager : MonoBehaviour
 
 	public bool IsValidRoll(float ZRotation, int Direction)
 	{
-		return Direction == 1 ? GetFixedDegrees(ZRotation) < GetActivePlaneConfig().MaxRoll : GetFixedDegrees(ZRotation) > -GetActivePlaneConfig().MaxRoll;
+		return Direction == CockpitControlHandler.ControlMovedType.Left ? GetFixedDegrees(ZRotation) < GetActivePlaneConfig().MaxRoll : GetFixedDegrees(ZRotation) > -GetActivePlaneConfig().MaxRoll;
 	}
 
 	public float GetRollPercent(float ZRotation, int Direction)
 	{
-		return Mathf.Clamp((Direction == 1 ? GetFixedDegrees(ZRotation) / GetActivePlaneConfig().MaxRoll : GetFixedDegrees(ZRotation) / -GetActivePlaneConfig().MaxRoll), 0f, 1f);
+		return Mathf.Clamp((Direction == CockpitControlHandler.ControlMovedType.Left ? GetFixedDegrees(ZRotation) / GetActivePlaneConfig().MaxRoll : GetFixedDegrees(ZRotation) / -GetActivePlaneConfig().MaxRoll), 0f, 1f);
 	}
 }

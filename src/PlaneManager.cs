@@ -107,7 +107,6 @@ public class PlaneManager : MonoBehaviour
             var lockMessage = Planes[PlaneID].UnlockViaRewardLockMessage;
 
             var PlaneCost = 0;
-            long unixTimestamp = (long)(System.DateTime.UtcNow - GameManager.Instance.EpochStart).TotalSeconds;
 
             PlaneSelectRightInfo.SetValues(planeName, PlaneSpd, PlaneHandling, PlaneWt, PlaneFuel, PlaneSeats, PlaneBuyable, enableButton, PlaneBuyableViaCash,
                 ShowRewardInfo, lockDesc, lockMessage, PlaneCost, false);
