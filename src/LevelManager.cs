@@ -104,7 +104,7 @@ public class LevelManager : MonoBehaviour
 		MenuScreenManager.Instance.CloseScreen(MenuScreenManager.ScreenNames.Ingame);
 		// Enable controls
 		GameManager.Instance.UpdateControlsIngame();
-		// Hide Top bar
+		// Show Top bar
 		GameManager.Instance.SetTopBarState(true);
 		
 		// Hide planes
@@ -469,7 +469,7 @@ public class LevelManager : MonoBehaviour
     // The player has failed the level
     public void LevelFailed(FailureReason FailReason = FailureReason.Unknown, bool ShowScreen = true)
     {
-        // Failure Zome
+        // Failure Zone
         if (Instance.ActiveLevelState != PlayerLevelStates.Ingame)
             return;
 
