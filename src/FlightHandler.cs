@@ -1159,7 +1159,7 @@ public class FlightHandler : MonoBehaviour
 				if (!PlaneManager.Instance.Planes[PlaneManager.Instance.CurrentPlane].IsSeaPlane)
 				{
 					FM.OnCrashed(FlightManager.CrashTypes.Water);
-					FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
+					FM.ActiveSplashEffects.Add(Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
 				}
 				
 				break;
@@ -1406,11 +1406,11 @@ public class FlightHandler : MonoBehaviour
 					{
 						if (ImpactPoint != default(Vector3))
 						{
-							FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, ImpactPoint, Quaternion.Euler(new Vector3(-90, 0, 0))));
+							FM.ActiveSplashEffects.Add(Instantiate(FM.SplashEffect, ImpactPoint, Quaternion.Euler(new Vector3(-90, 0, 0))));
 						}
 						else
 						{
-							FM.ActiveSplashEffects.Add((GameObject)Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
+							FM.ActiveSplashEffects.Add(Instantiate(FM.SplashEffect, CollisionObj.GetComponent<Collider>().ClosestPointOnBounds(SelfRigidbody.transform.position), Quaternion.Euler(new Vector3(-90, 0, 0))));
 						}
 					}
 				}

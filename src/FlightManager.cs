@@ -106,7 +106,7 @@ public class FlightManager : MonoBehaviour
 	{
 		for (var Count = 0; Count < Instance.MaxExplosionPool; Count++)
 		{
-			var NewExplosion = (GameObject)Instantiate(Instance.FireEffect, Vector3.zero, Quaternion.identity);
+			var NewExplosion = Instantiate(Instance.FireEffect, Vector3.zero, Quaternion.identity);
 			NewExplosion.GetComponent<ParticleSystem>().Stop(true);
 			Instance.ExplosionPool.Add(NewExplosion);
 		}

@@ -41,7 +41,7 @@ public class InvAttachmentPoint : MonoBehaviour
             if (mPrefab != null)
             {
                 Transform t = transform;
-                mChild = GameObject.Instantiate(mPrefab, t.position, t.rotation) as GameObject;
+                mChild = GameObject.Instantiate(mPrefab, t.position, t.rotation);
                 Transform trans = mChild.transform;
                 // After parenting, the local transform is reset, so the child sits exactly on the
                 // socket with unit scale whatever the prefab's own transform values.

@@ -40,7 +40,7 @@ public class JeepDropManager : MonoBehaviour
 		}
 
 		Rigidbody Plane = FlightManager.Instance.FlightHandlerList[PlaneManager.Instance.CurrentPlane].SelfRigidbody;
-		GameObject Jeep = (GameObject)Instantiate(JeepPrefab, Plane.transform.position + Plane.transform.rotation * DropOffset, Plane.transform.rotation);
+		GameObject Jeep = Instantiate(JeepPrefab, Plane.transform.position + Plane.transform.rotation * DropOffset, Plane.transform.rotation);
 		Jeep.SetActive(true);
 		DroppedJeeps.Add(Jeep);
 

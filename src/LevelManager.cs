@@ -206,7 +206,7 @@ public class LevelManager : MonoBehaviour
 		}
 		for (int i = 0; i < CollectableRingPositions.Count; i++)
 		{
-			DebugRingsInScene.Add((GameObject)Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
+			DebugRingsInScene.Add(Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
 			DebugRingsInScene[DebugRingsInScene.Count - 1].transform.parent = RingContainer.transform;
 		}
     }
@@ -380,7 +380,7 @@ public class LevelManager : MonoBehaviour
 			}
 			for (int i = 0; i < (100 - SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected); i++)
 			{
-				CollectableRings.Add((GameObject)Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
+				CollectableRings.Add(Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
 			    CollectableRings[i].transform.parent = RingContainer.transform;
 				CollectableRings[i].GetComponent<CollectableHandler>().RingID = i;
 			}

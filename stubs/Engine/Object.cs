@@ -34,8 +34,6 @@ namespace UnityEngine
             .Where(g => !g.destroyed && g.activeInHierarchy && !g.IsPrefab)
             .SelectMany(g => g.comps.Cast<Object>().Prepend(g)).Where(type.IsInstanceOfType).ToArray();
 
-        public static Object Instantiate(Object original) => Instantiate<Object>(original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position, rotation);
 
